@@ -1,0 +1,56 @@
+// The start: does the engine's part when the game is opened - builds the boot scene (build index 0) and runs it.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 0f;
+        Start(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-data"), seconds);
+    }
+
+    /// <summary>
+    /// Runs the boot scene on the data folder for the given seconds, or (0) until the routing has loaded the next
+    /// scene. Scenes after the boot scene are not built.
+    /// </summary>
+    public static void Start(string dataFolder, float seconds)
+    {
+        Host.Reset(dataFolder);
+        Debug.Log("Data folder: " + dataFolder);
+        SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene loaded: " + scene.buildIndex);
+        BuildBootScene();
+        if (seconds > 0f) Host.Run(seconds);
+        else while (SceneManager.GetActiveScene().buildIndex == 0 && Time.realtimeSinceStartup < 60f) Host.Step();
+        Application.Quit();
+    }
+
+    static void BuildBootScene()
+    {
+        // The fader prefab is an asset, not in play: it waits under an inactive holder.
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var fader = new GameObject("SimpleSceneFader") { tag = "SceneFader" };
+        fader.transform.SetParent(prefabs.transform);
+        fader.AddComponent<SimpleSceneFader>();
+
+        // As a scene loads, every object's fields are set before any Awake runs.
+        GameObject saveManager = Inactive("SaveManager");
+        saveManager.AddComponent<SaveManager>();
+        GameObject levelSelection = Inactive("LevelSelectionManager");
+        levelSelection.AddComponent<LevelSelectionManager>().SSFPrefab = fader;
+        GameObject logoPage = Inactive("LogoPage");
+        logoPage.AddComponent<LogoPageController>();
+        foreach (GameObject go in new[] { saveManager, levelSelection, logoPage }) go.SetActive(true);
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Builds objects the way a scene holds them: fields set first, then the object wakes.</summary>
+static class World
+{
+    /// <summary>A new run on a fresh data folder; returns the folder.</summary>
+    public static string Fresh()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Host.Reset(folder);
+        return folder;
+    }
+
+    public static T Make<T>(string name, Action<T> set = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    public static void Run(float seconds) => Host.Run(seconds);
+}
