@@ -40,11 +40,17 @@ public static class Program
         // As a scene loads, every object's fields are set before any Awake runs.
         GameObject saveManager = Inactive("SaveManager");
         saveManager.AddComponent<SaveManager>();
+        GameObject localization = Inactive("LocalizationService");
+        localization.AddComponent<LocalizationService>();
+        GameObject analytics = Inactive("GameAnalytics");
+        analytics.AddComponent<GameAnalyticsScript>();
+        GameObject audio = Inactive("AudioSourceManager");
+        audio.AddComponent<AudioSourceManager>();
         GameObject levelSelection = Inactive("LevelSelectionManager");
         levelSelection.AddComponent<LevelSelectionManager>().SSFPrefab = fader;
         GameObject logoPage = Inactive("LogoPage");
         logoPage.AddComponent<LogoPageController>();
-        foreach (GameObject go in new[] { saveManager, levelSelection, logoPage }) go.SetActive(true);
+        foreach (GameObject go in new[] { saveManager, localization, analytics, audio, levelSelection, logoPage }) go.SetActive(true);
     }
 
     static GameObject Inactive(string name)
