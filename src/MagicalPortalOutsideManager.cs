@@ -83,6 +83,9 @@ public class MagicalPortalOutsideManager : MonoBehaviour {
                 index++;
                 break;
             case 2:
+                // Waits for PlayerShowDelay to move index on to 3.
+                break;
+            case 3:
                 // The rays stay on for 1.8 seconds after input is released.
                 StartCoroutine(RayDelay(1.8f));
                 isShowCutScene = false;

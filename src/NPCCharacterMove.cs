@@ -7,19 +7,19 @@ public class NPCCharacterMove : MonoBehaviour {
 	
 	public float NPC_Speed = 1.0f;
 	
-	private float moving = 0;
-	private float updown = 0;
-	private bool half_check = false;
-	private Vector3 moveDest = Vector3.zero;
-	private GameObject standingFloor = null;
-	private GameObject destFloor = null;
+	protected float moving = 0;
+	protected float updown = 0;
+	protected bool half_check = false;
+	protected Vector3 moveDest = Vector3.zero;
+	protected GameObject standingFloor = null;
+	protected GameObject destFloor = null;
 
 
-	private string FloorNameBeforeChange = string.Empty;
-	enum SlopeType {
+	protected string FloorNameBeforeChange = string.Empty;
+	protected enum SlopeType {
 		slope, slope_up, slope_down, floor, floor_down, floor_up, half
 	};
-	struct MoveDataNPC {
+	protected struct MoveDataNPC {
 		public MoveDataNPC(Vector3 dir, GameObject obj) {
 			this.dir = dir;
 			this.destFloor = obj;
@@ -27,8 +27,8 @@ public class NPCCharacterMove : MonoBehaviour {
 		public Vector3 dir;
 		public GameObject destFloor;
 	};
-	private MoveDataNPC[] moveList = null;
-	private int moveListIndex = 0;
+	protected MoveDataNPC[] moveList = null;
+	protected int moveListIndex = 0;
 	private bool isMovementAllowed = true;
 	private bool isMoveRight;
 	private bool isMoveLeft;
@@ -120,7 +120,7 @@ public class NPCCharacterMove : MonoBehaviour {
 	/// Combines the slope's orientation with the move direction: walking against the normal climbs,
 	/// walking along it descends.
 	/// </summary>
-	private SlopeType GetSlopeType(GameObject slope, Vector3 move_dir) {
+	protected SlopeType GetSlopeType(GameObject slope, Vector3 move_dir) {
 		Vector3 slope_normal = SlopeNormal (slope);
 		Vector3 self_normal = this.transform.up;
 		float self_dp = Vector3.Dot (slope_normal, self_normal);
@@ -181,7 +181,7 @@ public class NPCCharacterMove : MonoBehaviour {
 	/// <summary>
 	/// Starts a one-tile step. On a side-on slope the step is refused and nothing changes.
 	/// </summary>
-	private void MoveTo(GameObject obj, Vector3 dir) {
+	protected void MoveTo(GameObject obj, Vector3 dir) {
 		updown = 0;
 		if (standingFloor.name [0] == 'S') {
 			SlopeType type = GetSlopeType (this.standingFloor, dir);
@@ -664,7 +664,7 @@ public class NPCCharacterMove : MonoBehaviour {
 	/// heuristic. The resulting path is stored in moveList and its first step begins at once. A
 	/// null or unreachable destination leaves movement unchanged.
 	/// </summary>
-	private void FindNpcPathTo(GameObject dest) {
+	protected void FindNpcPathTo(GameObject dest) {
 		if (dest == null) return;
 		System.Collections.ArrayList open_set = new System.Collections.ArrayList();
 		System.Collections.ArrayList close_set = new System.Collections.ArrayList();

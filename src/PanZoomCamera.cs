@@ -172,8 +172,8 @@ public class PanZoomCamera : MonoBehaviour
 				}
 
 
-				// The end value is written to fieldOfView while the lerp drives orthographicSize.
-				CameraObject.GetComponent<Camera>().fieldOfView = FinalOrthoSize;
+				// The lerp ends exactly on the target size.
+				CameraObject.GetComponent<Camera>().orthographicSize = FinalOrthoSize;
 				isLerping = false;
 				isStartingNow = false;
 				

@@ -3,8 +3,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 
 /// <summary>
-/// Plays the knocked-down fall: on the event it slows time, mutes audio, saves the lie-down flag,
-/// then tumbles the character each frame.
+/// Plays the knocked-down fall: on the event it slows time, mutes audio, saves the lie-down flag and
+/// the death's energy penalty, then tumbles the character each frame.
 /// </summary>
 public class PlayerMoveRotate : MonoBehaviour
 {
@@ -42,6 +42,8 @@ public class PlayerMoveRotate : MonoBehaviour
 
 
 		SaveManager.SaveManagerRef.isPlayerLieDown = 1;
+		// The death costs one energy, taken by EnergyManager in the menu.
+		SaveManager.SaveManagerRef.isDieEnergyPenality = 1;
 		
 	}
 	

@@ -212,7 +212,7 @@ public class RootRotating : MonoBehaviour
 		}
 
 		if (!playerRot) {
-			player_stand = (script.StandingFloor.GetComponent ("RotatingTile") != null);
+			player_stand = (script.StandingFloor.GetComponent ("Rotating") != null);
 			player_stand_this = (script.StandingFloor == gameObject);
 		
 			//Check if the Level has NPCs to move in it
@@ -222,7 +222,7 @@ public class RootRotating : MonoBehaviour
 				for (int i = 0; i < MapMakerNew.MapMakerRef.NPC_OBJ.Length; i ++) {
 					NPC_Player = MapMakerNew.MapMakerRef.NPC_OBJ [i];
 					NPC_script = ((NPCCharacterMove)NPC_Player.GetComponent ("NPCCharacterMove"));
-					NPC_player_stand = (NPC_script.StandingFloor.GetComponent ("RotatingTile") != null);
+					NPC_player_stand = (NPC_script.StandingFloor.GetComponent ("Rotating") != null);
 					NPC_player_stand_this = (NPC_script.StandingFloor == gameObject);
 		
 					//Breaks early if NPC player stands on this rotater

@@ -57,7 +57,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => Live.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type);
+        public Component GetComponent(string type) => Live.FirstOrDefault(c => IsNamed(c.GetType(), type));
+        static bool IsNamed(Type t, string name) => t != null && (t.Name == name || IsNamed(t.BaseType, name));
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);

@@ -55,6 +55,7 @@ namespace UnityEngine
             Screen.height = 1920;
             Application.isPlaying = true;
             SceneManager.Reset();
+            Physics.Reset();
             PlayerPrefs.Open(dataFolder);
         }
 
@@ -69,6 +70,7 @@ namespace UnityEngine
                     m.started = true;
                     Send(m, "Start");
                 }
+            Physics.Step();
             foreach (MonoBehaviour m in Scripts()) if (m.onEnableCalled && m.started) Send(m, "Update");
             foreach (Invocation i in invokes.ToArray())
             {

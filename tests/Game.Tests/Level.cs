@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+
+/// <summary>Builds a level the way its scene holds it: managers, a camera looking down, floor tiles, the player.</summary>
+static class Level
+{
+    public static GameManager Managers()
+    {
+        World.Make<SaveManager>("SaveManager");
+        World.Make<GameAnalyticsScript>("Analytics");
+        World.Make<InputManager>("InputManager");
+        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = FaderPrefab());
+        return World.Make<GameManager>("GameManager");
+    }
+
+    public static GameObject FaderPrefab()
+    {
+        var holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        var fader = new GameObject("Fader") { tag = "SceneFader" };
+        fader.transform.SetParent(holder.transform);
+        fader.AddComponent<SimpleSceneFader>();
+        return fader;
+    }
+
+    /// <summary>An orthographic main camera straight above the middle of the level.</summary>
+    public static Camera MainCamera(Vector3 over)
+    {
+        var go = new GameObject("Main Camera") { tag = "MainCamera" };
+        Camera camera = go.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 6f;
+        go.transform.position = over + new Vector3(0f, 20f, 0f);
+        go.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+        return camera;
+    }
+
+    public static GameObject Tile(float x, float y, float z, string name = "Cube")
+    {
+        var go = new GameObject(name) { tag = "Floor" };
+        go.AddComponent<BoxCollider>();
+        go.transform.position = new Vector3(x, y, z);
+        return go;
+    }
+
+    /// <summary>Floor tiles at y 0 wherever the row's character is '#'; rows run along z, characters along x.</summary>
+    public static GameObject[,] Floor(params string[] rows)
+    {
+        var tiles = new GameObject[rows[0].Length, rows.Length];
+        for (int z = 0; z < rows.Length; z++)
+            for (int x = 0; x < rows[z].Length; x++)
+                if (rows[z][x] == '#') tiles[x, z] = Tile(x, 0, z);
+        return tiles;
+    }
+
+    public static AudioClipCollection Clips()
+    {
+        var names = Enum.GetValues(typeof(AudioClipCollection.ClipName));
+        return World.Make<AudioClipCollection>("Clips", c =>
+        {
+            c.Clips = new AudioClip[names.Length];
+            for (int i = 0; i < names.Length; i++) c.Clips[i] = new AudioClip { name = names.GetValue(i).ToString() };
+        });
+    }
+
+    /// <summary>Adds an AudioSource and a PlayAudio playing from the clip collection; the object is left inactive.</summary>
+    public static PlayAudio Sound(GameObject go, AudioClipCollection clips)
+    {
+        go.AddComponent<AudioSource>();
+        PlayAudio play = go.AddComponent<PlayAudio>();
+        play.ClipCollection = clips;
+        return play;
+    }
+
+    /// <summary>The player ("Player", tagged Player) with its art (Animator) and shadow; placed by a MapMakerNew.</summary>
+    public static MoveCharacter Player<T>(string name = "Player") where T : MoveCharacter
+    {
+        var go = new GameObject(name) { tag = "Player" };
+        go.SetActive(false);
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        T move = go.AddComponent<T>();
+        move.PlayerArtObj = new GameObject("PlayerArt");
+        move.PlayerArtObj.AddComponent<Animator>();
+        move.PlayerArtObj.transform.SetParent(go.transform, false);
+        move.ShadowArtObj = new GameObject("Shadow");
+        move.ShadowArtObj.transform.SetParent(go.transform, false);
+        go.SetActive(true);
+        return move;
+    }
+
+    public static MapMakerNew Map(MoveCharacter player, Vector3 playerTile, Camera camera, Action<MapMakerNew> set = null) =>
+        World.Make<MapMakerNew>("MapMaker", m =>
+        {
+            m.MainPlayerObj = player.gameObject;
+            m.MapPlayerPos = playerTile;
+            m.MainCameraObj = camera.gameObject;
+            m.NpcPlayerPos = new Vector3[0];
+            m.NPC_OBJ = new GameObject[0];
+            set?.Invoke(m);
+        });
+
+    /// <summary>Presses and releases the pointer over a world point, a frame each.</summary>
+    public static void Tap(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Host.Mouse(screen, true);
+        Host.Step();
+        Host.Mouse(screen, false);
+        Host.Step();
+    }
+
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Host.Mouse(Camera.main.WorldToScreenPoint(from), true);
+        Host.Step();
+        Host.Mouse(Camera.main.WorldToScreenPoint(to), true);
+        Host.Step();
+        Host.Mouse(Camera.main.WorldToScreenPoint(to), false);
+        Host.Step();
+    }
+
+    public static void TapTile(GameObject tile) => Tap(tile.transform.position + new Vector3(0f, 0.5f, 0f));
+}
