@@ -16,16 +16,6 @@ public class BootTests
         return output.ToString();
     }
 
-    static GameObject FaderPrefab()
-    {
-        var holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        var fader = new GameObject("Fader") { tag = "SceneFader" };
-        fader.transform.SetParent(holder.transform);
-        fader.AddComponent<SimpleSceneFader>();
-        return fader;
-    }
-
     [Fact]
     public void FirstStartWaitsTwoSecondsThenLoadsScene39()
     {
@@ -55,7 +45,7 @@ public class BootTests
     {
         World.Fresh();
         World.Make<SaveManager>("SaveManager").SetFTUEStatus(1);
-        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = FaderPrefab());
+        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = Level.FaderPrefab());
         World.Make<AudioPageController>("AudioPage");
         World.Run(3.9f);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
@@ -68,7 +58,7 @@ public class BootTests
     {
         World.Fresh();
         World.Make<SaveManager>("SaveManager");
-        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = FaderPrefab());
+        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = Level.FaderPrefab());
         World.Make<AudioPageController>("AudioPage");
         World.Run(3f);
         Assert.Equal(39, SceneManager.GetActiveScene().buildIndex);
@@ -79,7 +69,7 @@ public class BootTests
     {
         World.Fresh();
         SaveManager save = World.Make<SaveManager>("SaveManager");
-        GameObject prefab = FaderPrefab();
+        GameObject prefab = Level.FaderPrefab();
         LevelSelectionManager selection = World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = prefab);
         var other = new GameObject("SceneObject");
         Assert.Single(GameObject.FindGameObjectsWithTag("SceneFader"));
@@ -96,7 +86,7 @@ public class BootTests
         Assert.False(SimpleSceneFader.SceneFaderRef == null);
 
         // The next scene's manager finds the kept fader and makes no second one.
-        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = FaderPrefab());
+        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = Level.FaderPrefab());
         Assert.Single(GameObject.FindGameObjectsWithTag("SceneFader"));
     }
 
@@ -104,7 +94,7 @@ public class BootTests
     public void FaderTakesMinusOneAsTheMainMenu()
     {
         World.Fresh();
-        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = FaderPrefab()).SetLevel(-1);
+        World.Make<LevelSelectionManager>("LevelSelection", l => l.SSFPrefab = Level.FaderPrefab()).SetLevel(-1);
         World.Run(2f);
         Assert.Equal(10, SceneManager.GetActiveScene().buildIndex);
     }

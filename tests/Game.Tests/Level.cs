@@ -89,6 +89,28 @@ static class Level
         return move;
     }
 
+    /// <summary>A mini dragon: its mover, its manager child and its art with the legacy Animation.</summary>
+    public static NPCCharacterMove Dragon(AudioClipCollection clips)
+    {
+        var go = new GameObject("Dragon") { tag = "NPC" };
+        go.SetActive(false);
+        go.AddComponent<CapsuleCollider>();
+        var art = new GameObject("DragonArt");
+        art.transform.SetParent(go.transform, false);
+        art.AddComponent<Animation>();
+        Sound(art, clips);
+        NPC_AnimationManager animation = art.AddComponent<NPC_AnimationManager>();
+        animation.NPC_Behaviour = NPC_AnimationManager.NPC_PlayerBehaviourStates.GROUNDED;
+        animation.NPC_ShadowArtObj = new GameObject("DragonShadow");
+        var manager = new GameObject("DragonManager");
+        manager.transform.SetParent(go.transform, false);
+        manager.AddComponent<NPC_Manager>().NPCArtObj = art;
+        NPCCharacterMove move = go.AddComponent<NPCCharacterMove>();
+        move.NPC_MANAGER = manager;
+        go.SetActive(true);
+        return move;
+    }
+
     public static MapMakerNew Map(MoveCharacter player, Vector3 playerTile, Camera camera, Action<MapMakerNew> set = null) =>
         World.Make<MapMakerNew>("MapMaker", m =>
         {

@@ -22,19 +22,12 @@ public class SharedServiceTests
 
     static PlayAudio Sounding(out AudioSource source, out AudioClipCollection clips)
     {
-        var names = Enum.GetValues(typeof(AudioClipCollection.ClipName));
-        AudioClipCollection collection = World.Make<AudioClipCollection>("Clips", c =>
-        {
-            c.Clips = new AudioClip[names.Length];
-            for (int i = 0; i < names.Length; i++) c.Clips[i] = new AudioClip { name = names.GetValue(i).ToString() };
-        });
+        clips = Level.Clips();
         var go = new GameObject("Sounding");
         go.SetActive(false);
-        source = go.AddComponent<AudioSource>();
-        PlayAudio play = go.AddComponent<PlayAudio>();
-        play.ClipCollection = collection;
+        PlayAudio play = Level.Sound(go, clips);
         go.SetActive(true);
-        clips = collection;
+        source = go.GetComponent<AudioSource>();
         return play;
     }
 
