@@ -58,11 +58,6 @@ public class LiverHitCheck : MonoBehaviour {
                 {
                     hit.transform.GetComponentInParent<RootRotating>().SetLiverHit(true);
                 }
-                //Notify RotatingController class to enable pillar movement for this group associated pillar
-                if (hit.transform.GetComponentInParent<RotatingController>() != null)
-                {
-                    hit.transform.GetComponentInParent<RotatingController>().SetLiverHit(true);
-                }
             }
 
         }
@@ -78,10 +73,6 @@ public class LiverHitCheck : MonoBehaviour {
         if (transform.GetComponentInParent<RootRotating>() != null)
         {
             transform.GetComponentInParent<RootRotating>().SetLiverPosition(transform.position);
-        }
-        if (transform.GetComponentInParent<RotatingController>() != null)
-        {
-            transform.GetComponentInParent<RotatingController>().SetLiverPosition(transform.position);
         }
         LiverPosition = transform.position;
     }

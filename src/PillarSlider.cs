@@ -55,13 +55,6 @@ public class PillarSlider : MonoBehaviour
         // pillar using the rotator's angle as the direction.
         if (isSlidingOverRotater)
         {
-            // Either controller type may be attached; both checks run, so if both report a hit the
-            // pillar is moved twice that frame.
-            if(RefRotaterObject.GetComponent<RotatingController>()!=null && RefRotaterObject.GetComponent<RotatingController>().GetLiverHitCheck()){
-                SetIsPillarHit(true);
-                angle = RefRotaterObject.GetComponent<RotatingController>().GetRotationAngle();
-                MovePillar(true);
-            }
             if (RefRotaterObject.GetComponent<RootRotating>() != null && RefRotaterObject.GetComponent<RootRotating>().GetLiverHitCheck())
             {
                 SetIsPillarHit(true);

@@ -45,10 +45,10 @@ public class PillarSliderHorizontal : MonoBehaviour
 
         if (isSlidingOverRotater)
         {
-            // Unlike PillarSlider, this assumes RotatingController is present on RefRotaterObject.
-            if(RefRotaterObject.GetComponent<RotatingController>().GetLiverHitCheck()){
+            // Unlike PillarSlider, this assumes RootRotating is present on RefRotaterObject.
+            if(RefRotaterObject.GetComponent<RootRotating>().GetLiverHitCheck()){
                 SetIsPillarHit(true);
-                angle = RefRotaterObject.GetComponent<RotatingController>().GetRotationAngle();
+                angle = RefRotaterObject.GetComponent<RootRotating>().GetRotationAngle();
                 MovePillar(true);
             }
 

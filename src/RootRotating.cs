@@ -201,13 +201,9 @@ public class RootRotating : MonoBehaviour
     {
 		//Check if the root is affected by the refering root
 		if (isReferingRot) {
-			// Whichever controller type the referred object carries supplies the hit state;
-			// RotatingController wins if both exist.
+			// The referred rotater supplies the hit state.
 			if (ReferingRotater.GetComponent<RootRotating> () != null) {
 				isLiverHit = ReferingRotater.GetComponent<RootRotating> ().GetLiverHitCheck ();
-			}
-			if (ReferingRotater.GetComponent<RotatingController> () != null) {
-				isLiverHit = ReferingRotater.GetComponent<RotatingController> ().GetLiverHitCheck ();
 			}
 		}
 
@@ -249,9 +245,6 @@ public class RootRotating : MonoBehaviour
 					if (ReferingRotater.GetComponent<RootRotating> () != null) {
 						ReferingRotater.GetComponent<RootRotating> ().SetPlayerIsStandingOnReferingFloor (true);
 					}
-					if (ReferingRotater.GetComponent<RotatingController> () != null) {
-						ReferingRotater.GetComponent<RotatingController> ().SetPlayerIsStandingOnReferingFloor (true);
-					}
 				}
 			
 				// Rotation input is skipped for the whole frame while a character stands on a
@@ -273,9 +266,6 @@ public class RootRotating : MonoBehaviour
 					if (ReferingRotater.GetComponent<RootRotating> () != null) {
 						ReferingRotater.GetComponent<RootRotating> ().SetPlayerIsStandingOnReferingFloor (false);
 					}
-					if (ReferingRotater.GetComponent<RotatingController> () != null) {
-						ReferingRotater.GetComponent<RotatingController> ().SetPlayerIsStandingOnReferingFloor (false);
-					}
 				}
 			}
 		}
@@ -293,9 +283,6 @@ public class RootRotating : MonoBehaviour
 					if (isReferingRot) {
 						if (ReferingRotater.GetComponent<RootRotating> () != null) {
 							CubePosScreen = ReferingRotater.GetComponent<RootRotating> ().GetLiverPosition ();
-						}
-						if (ReferingRotater.GetComponent<RotatingController> () != null) {
-							CubePosScreen = ReferingRotater.GetComponent<RotatingController> ().GetLiverPosition ();
 						}
 					}
 

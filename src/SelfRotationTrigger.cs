@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Notifies the parent rotating controllers once, on the first trigger entry.
+/// Notifies the parent rotating controller once, on the first trigger entry.
 /// </summary>
 public class SelfRotationTrigger : MonoBehaviour
 {
@@ -13,11 +13,6 @@ public class SelfRotationTrigger : MonoBehaviour
 		if(!isTriggered)
 		{
 			isTriggered = true;
-
-			if(transform.GetComponentInParent<RotatingController>()!=null)
-			{
-				transform.GetComponentInParent<RotatingController>().SetSelfRotationTriggerHit(true);
-			}
 
 			if(transform.GetComponentInParent<RootRotating>()!=null)
 			{

@@ -28,32 +28,33 @@ namespace UnityEngine
         {
             get
             {
-                // Rotation matrix elements of R = Ry * Rx * Rz.
-                float m02 = 2f * (x * z + w * y), m22 = 1f - 2f * (x * x + y * y);
-                float m12 = 2f * (y * z - w * x), m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z);
-                float m00 = 1f - 2f * (y * y + z * z), m20 = 2f * (x * z - w * y);
-                float sx = Mathf.Clamp(-m12, -1f, 1f);
-                float ex = (float)Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) < 0.9999f)
+                // Rotation matrix elements of R = Ry * Rx * Rz, in double precision.
+                double qx = x, qy = y, qz = z, qw = w;
+                double m02 = 2 * (qx * qz + qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
+                double m12 = 2 * (qy * qz - qw * qx), m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz);
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m20 = 2 * (qx * qz - qw * qy);
+                double sx = Math.Max(-1, Math.Min(1, -m12));
+                double ex = Math.Asin(sx), ey, ez;
+                if (Math.Abs(sx) < 0.9999)
                 {
-                    ey = (float)Math.Atan2(m02, m22);
-                    ez = (float)Math.Atan2(m10, m11);
+                    ey = Math.Atan2(m02, m22);
+                    ez = Math.Atan2(m10, m11);
                 }
                 else
                 {
-                    ey = (float)Math.Atan2(-m20, m00);
-                    ez = 0f;
+                    ey = Math.Atan2(-m20, m00);
+                    ez = 0;
                 }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+                return new Vector3(Wrap(ex * 180 / Math.PI), Wrap(ey * 180 / Math.PI), Wrap(ez * 180 / Math.PI));
             }
             set { this = Euler(value); }
         }
 
-        static float Wrap(float a)
+        static float Wrap(double a)
         {
-            a %= 360f;
-            if (a < 0f) a += 360f;
-            return a >= 359.9999f ? 0f : a;
+            a %= 360;
+            if (a < 0) a += 360;
+            return a >= 359.9999 ? 0f : (float)a;
         }
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);

@@ -142,5 +142,21 @@ static class Level
         Host.Step();
     }
 
+    /// <summary>Presses over a world point, then drags round it, a step a frame, counter-clockwise on screen.</summary>
+    public static void DragAround(Vector3 world, int frames, float radius = 100f, float stepDegrees = 5f)
+    {
+        Vector3 center = Camera.main.WorldToScreenPoint(world);
+        Host.Mouse(center, true);
+        Host.Step();
+        for (int i = 1; i <= frames; i++)
+        {
+            float a = (10f + i * stepDegrees) * Mathf.Deg2Rad;
+            Host.Mouse(center + new Vector3(-(float)System.Math.Sin(a), (float)System.Math.Cos(a), 0f) * radius, true);
+            Host.Step();
+        }
+        Host.Mouse(center, false);
+        Host.Step();
+    }
+
     public static void TapTile(GameObject tile) => Tap(tile.transform.position + new Vector3(0f, 0.5f, 0f));
 }

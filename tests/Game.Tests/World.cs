@@ -27,4 +27,8 @@ static class World
     }
 
     public static void Run(float seconds) => Host.Run(seconds);
+
+    /// <summary>Asserts two points are the same within float drift.</summary>
+    public static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
 }
