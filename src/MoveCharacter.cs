@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's controller. A tap on a floor tile walks the player there, tile by tile, with the
 /// floor-value and A* rules of NPCCharacterMove; the tile it stands on is named "PlayerFloor". What was
-/// tapped decides what happens on arrival: a lever is pushed, a box friend in the way is pushed.
+/// tapped decides what happens on arrival: a lever is pushed, a box friend in the way is pushed, and
+/// on the tile behind a stone the stone is pushed.
 /// </summary>
 public class MoveCharacter : NPCCharacterMove
 {
@@ -199,6 +200,13 @@ public class MoveCharacter : NPCCharacterMove
             {
                 GameManager.ManagerRef.isPlayerInputRestricted = false;
             }
+        }
+        // On the tile behind a stone ("RockToPush") the player pushes it; the push animation's event
+        // rolls the stone.
+        if (FloorNameBeforeChange == "RockToPush")
+        {
+            StandingFloor.GetComponent<FloorForStonePush>().MakeStoneBallEligibleForRoll();
+            PlayerAnimator.SetTrigger("StonePush");
         }
         if (TappedObj == null)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pulls out the target stone button each time the named event fires.
+/// Pulls out the target stone button the first time the named event fires.
 /// </summary>
 public class StonePressTrigger : MonoBehaviour
 {
@@ -41,9 +41,8 @@ public class StonePressTrigger : MonoBehaviour
 		if(!isUnraveled && TargetStonePressObject != null)
 		{
 			TargetStonePressObject.GetComponent<StonePressController>().TakeOutStoneButton();
+			// Latched, so the button comes out only once.
+			isUnraveled = true;
 		}
-
-		// Reset to false each call, so the guard never blocks repeat calls.
-		isUnraveled = false;
     }
 }

@@ -140,6 +140,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A force applied to its object's Rigidbody every physics step while enabled.</summary>
+    public sealed class ConstantForce : Behaviour
+    {
+        public Vector3 force;
+    }
+
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -183,6 +189,8 @@ namespace UnityEngine
             foreach (Rigidbody body in Host.Active().SelectMany(g => g.components).OfType<Rigidbody>().Where(r => !r.isKinematic))
             {
                 if (body.useGravity) body.velocity += gravity * Time.deltaTime;
+                ConstantForce push = body.GetComponent<ConstantForce>();
+                if (push != null && push.enabled) body.AddForce(push.force);
                 body.transform.position += body.velocity * Time.deltaTime;
             }
             Collider[] all = Live().ToArray();

@@ -1,4 +1,5 @@
 // Stand-in for the engine's rendering state (UnityEngine.Renderer, Mesh, ParticleSystem, ...): state only, nothing is drawn.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -6,6 +7,33 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
+        public Material sharedMaterial;
+
+        /// <summary>This renderer's own copy of its material, made on first use.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial) { sharedMaterial = sharedMaterial == null ? new Material() : new Material(sharedMaterial); ownMaterial = true; }
+                return sharedMaterial;
+            }
+            set { sharedMaterial = value; ownMaterial = true; }
+        }
+        bool ownMaterial;
+    }
+
+    public sealed class Material : Object
+    {
+        readonly Dictionary<string, object> properties;
+
+        public Material() { properties = new Dictionary<string, object>(); }
+        public Material(Material source) { name = source.name; properties = new Dictionary<string, object>(source.properties); }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public void SetColor(string name, Color value) => properties[name] = value;
+        public Color GetColor(string name) => properties.TryGetValue(name, out object v) ? (Color)v : Color.white;
+        public void SetFloat(string name, float value) => properties[name] = value;
+        public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0f;
     }
 
     public sealed class MeshRenderer : Renderer { }
