@@ -2,6 +2,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using Daytime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -21,11 +23,17 @@ public static class Program
     {
         Host.Reset(dataFolder);
         Debug.Log("Data folder: " + dataFolder);
+        // The trusted clock asks the daytime stand-in on this machine.
+        DaytimeServer daytime = null;
+        try { daytime = DaytimeServer.Start(IPAddress.Loopback); }
+        catch (System.Net.Sockets.SocketException e) { Debug.Log("Daytime stand-in not started: " + e.Message); }
+        BackgroundTimerManager.servers = new[] { IPAddress.Loopback.ToString() };
         SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene loaded: " + scene.buildIndex);
         BuildBootScene();
         if (seconds > 0f) Host.Run(seconds);
         else while (SceneManager.GetActiveScene().buildIndex == 0 && Time.realtimeSinceStartup < 60f) Host.Step();
         Application.Quit();
+        daytime?.Dispose();
     }
 
     static void BuildBootScene()
@@ -46,11 +54,24 @@ public static class Program
         analytics.AddComponent<GameAnalyticsScript>();
         GameObject audio = Inactive("AudioSourceManager");
         audio.AddComponent<AudioSourceManager>();
+        GameObject timer = Inactive("BackgroundTimerManager");
+        timer.AddComponent<BackgroundTimerManager>();
+        GameObject purchaser = Inactive("Purchaser");
+        purchaser.AddComponent<Purchaser>();
+        GameObject ads = Inactive("Advertisment");
+        var adsLog = new GameObject("AdsLog");
+        adsLog.transform.SetParent(ads.transform);
+        ads.AddComponent<Advertisment>().TextString = adsLog.AddComponent<UnityEngine.UI.Text>();
+        GameObject unityAds = Inactive("UnityAds");
+        unityAds.AddComponent<UnityAds>();
+        GameObject playGames = Inactive("GPGSmanager");
+        playGames.AddComponent<GPGSmanager>();
         GameObject levelSelection = Inactive("LevelSelectionManager");
         levelSelection.AddComponent<LevelSelectionManager>().SSFPrefab = fader;
         GameObject logoPage = Inactive("LogoPage");
         logoPage.AddComponent<LogoPageController>();
-        foreach (GameObject go in new[] { saveManager, localization, analytics, audio, levelSelection, logoPage }) go.SetActive(true);
+        foreach (GameObject go in new[] { saveManager, localization, analytics, audio, timer, purchaser, ads, unityAds, playGames, levelSelection, logoPage })
+            go.SetActive(true);
     }
 
     static GameObject Inactive(string name)

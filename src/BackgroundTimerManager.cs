@@ -11,7 +11,8 @@ public class BackgroundTimerManager : MonoBehaviour
     /// </summary>
     public static BackgroundTimerManager BackgroundRef;
     private float StartTime;
-    static String[] servers = { "time.nist.gov", "time-b.nist.gov", "time-a.nist.gov" };
+    // The time servers asked, first one only; a setting, so that a run can point it at another server.
+    public static String[] servers = { "time.nist.gov", "time-b.nist.gov", "time-a.nist.gov" };
     [HideInInspector] public String serverResponse;
     private int[] ServerTimeArray = new int[6];
     private int[] TempCurrentTime = new int[6];
@@ -106,12 +107,12 @@ public class BackgroundTimerManager : MonoBehaviour
                 int minute = int.Parse(serverResponse.Substring(19, 2));
                 int second = int.Parse(serverResponse.Substring(22, 2));
 
-                // The reply has a two-digit year, and the MJD decides whether 2000 or 1999 is
+                // The reply has a two-digit year, and the MJD decides whether 2000 or 1900 is
                 // added. The sample gives 2007.
                 if (mjd > 51544)
                     year += 2000;
                 else
-                    year += 1999;
+                    year += 1900;
 
                 TempCurrentTime[0] = year;
                 TempCurrentTime[1] = month;

@@ -161,7 +161,7 @@ public class EnergyManager : MonoBehaviour
         if (SaveManager.SaveManagerRef.isDieEnergyPenality == 1)
         {
             SaveManager.SaveManagerRef.isDieEnergyPenality = 0;
-            EnergyCount++;
+            EnergyCount--;
             StartCoroutine(WaitForReduceEnergyShow(0.3f));
             Debug.Log("EnergyReduce Anim Trigger");
             // The count is clamped to 0 and the zero-energy event is logged.

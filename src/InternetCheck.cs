@@ -14,6 +14,8 @@ public class InternetCheck : MonoBehaviour
     public Sprite WifiOn;
     public Sprite WifiOff;
     public GameObject NoInternetConnectionObj;
+    // The address asked to tell whether the internet answers; a setting.
+    public string CheckAddress = "http://google.com";
 
 
     private float TimerValue;
@@ -29,7 +31,7 @@ public class InternetCheck : MonoBehaviour
     IEnumerator checkInternetConnection(System.Action<bool> action)
     {
         // Any request error counts as offline. No status code or body is checked.
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW(CheckAddress);
         yield return www;
         if (www.error != null)
         {

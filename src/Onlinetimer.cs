@@ -27,6 +27,7 @@ public class Onlinetimer : MonoBehaviour {
 	public void Awake()
 	{
 		OnlineTimerRef = this;
+		RefreshNISTDate ();
 	}
 	
 	/// <summary>

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {

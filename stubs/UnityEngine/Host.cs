@@ -19,6 +19,13 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly List<(float at, int frame, Action act)> later = new List<(float, int, Action)>();
+
+        /// <summary>A new run begins: the other stand-ins drop what belonged to the last one.</summary>
+        internal static event Action Resetting;
+
+        /// <summary>Runs an outside service's callback on a later frame, as the service would answer.</summary>
+        internal static void Later(Action act, float delay = 0f) => later.Add((Time.time + delay, Time.frameCount, act));
         internal static int pendingScene = -1;
         internal static bool quitting;
 
@@ -47,6 +54,8 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             doomed.Clear();
+            later.Clear();
+            Resetting?.Invoke();
             pendingScene = -1;
             quitting = false;
             Time.Reset();
@@ -79,6 +88,8 @@ namespace UnityEngine
                 if (!i.owner.destroyed) Send(i.owner, i.method);
             }
             Resume(false);
+            foreach (var l in later.ToArray())
+                if (l.at <= Time.time && l.frame < Time.frameCount) { later.Remove(l); l.act(); }
             foreach (MonoBehaviour m in Scripts()) if (m.onEnableCalled && m.started) Send(m, "LateUpdate");
             Resume(true);
             foreach (var d in doomed.ToArray())
