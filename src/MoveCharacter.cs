@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's controller. A tap on a floor tile walks the player there, tile by tile, with the
 /// floor-value and A* rules of NPCCharacterMove; the tile it stands on is named "PlayerFloor". What was
-/// tapped decides what happens on arrival: a lever is pushed, a box friend in the way is pushed, and
-/// on the tile behind a stone the stone is pushed.
+/// tapped decides what happens on arrival: a lever is pushed, a box friend in the way is pushed, on
+/// the tile behind a stone the stone is pushed, and on the magic portal's tile the portal opens.
 /// </summary>
 public class MoveCharacter : NPCCharacterMove
 {
@@ -200,6 +200,11 @@ public class MoveCharacter : NPCCharacterMove
             {
                 GameManager.ManagerRef.isPlayerInputRestricted = false;
             }
+        }
+        // The magic portal at a level's end stands on its tile: arriving there begins its cutscene.
+        if (MagicalPortalInManager.MagiclaPortalInRef != null && MagicalPortalInManager.MagiclaPortalInRef.transform.position == StandingFloor.transform.position)
+        {
+            MagicalPortalInManager.MagiclaPortalInRef.BeginMagicalPortalEnd();
         }
         // On the tile behind a stone ("RockToPush") the player pushes it; the push animation's event
         // rolls the stone.

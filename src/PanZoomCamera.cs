@@ -174,8 +174,8 @@ public class PanZoomCamera : MonoBehaviour
 
 				// The lerp ends exactly on the target size.
 				CameraObject.GetComponent<Camera>().orthographicSize = FinalOrthoSize;
+				// A request made during the lerp stays pending and starts on the next frame.
 				isLerping = false;
-				isStartingNow = false;
 				
 			}
 			

@@ -37,9 +37,9 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) =>
-            Host.objects.Where(g => !g.destroyed && g.activeInHierarchy)
-                .SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => type == typeof(GameObject)
+            ? Host.Active().Cast<Object>().ToArray()
+            : Host.Active().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

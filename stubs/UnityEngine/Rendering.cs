@@ -38,6 +38,8 @@ namespace UnityEngine
 
     public sealed class MeshRenderer : Renderer { }
 
+    public sealed class SkinnedMeshRenderer : Renderer { }
+
     public sealed class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
