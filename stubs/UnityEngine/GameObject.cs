@@ -15,12 +15,17 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
+        public GameObject(string name) : this(name, new Type[0]) { }
+
+        /// <summary>A new object with the given components; a RectTransform among them takes the Transform's place.</summary>
+        public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            var t = new Transform { gameObject = this };
-            components.Add(t);
+            Transform t = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
+            t.gameObject = this;
+            this.components.Add(t);
             Host.objects.Add(this);
+            foreach (Type c in components) if (c != typeof(RectTransform)) AddComponent(c);
         }
 
         public Transform transform => (Transform)components[0];

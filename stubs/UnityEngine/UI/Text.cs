@@ -4,5 +4,6 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text = "";
+        public Color color = Color.white;
     }
 }
