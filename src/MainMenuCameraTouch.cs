@@ -107,10 +107,11 @@ public class MainMenuCameraTouch : MonoBehaviour
                     // Speed is release distance in pixels divided by hold time. For example, 300
                     // px in 0.5 s gives 600.
                     speed = Vector3.Distance(startPos, EndPos) / endTime;
+                    isMouseReleasedNow = true;
                 }
 
-                // isMouseReleasedNow is never set to true in this class, so this inertia block
-                // does not run.
+                // After a release the camera glides on in the drag's direction until the speed
+                // runs out.
                 if (WasMousePressed == true && isMouseReleasedNow == true)
                 {
                     if (RELATIVE_X_POS > 0)

@@ -30,6 +30,7 @@ public class ScrollCamera : MonoBehaviour
                 startPos = Input.mousePosition;
                 hit_position = Input.mousePosition;
                 camera_position = map.position;
+                LastDrag = Input.mousePosition.x;
                 speed = 50f;
             }
             if (Input.GetMouseButtonUp(0))
@@ -53,8 +54,7 @@ public class ScrollCamera : MonoBehaviour
 				if(direction.normalized.x > 0)
 				{
 					// Moves by the raw pixel change since the last frame; LastDrag holds the
-					// previous frame's x, and on the first frame of a drag it still holds the last
-					// drag's final x.
+					// previous frame's x, and on the first frame of a drag the press's x.
 					TempPos.x +=Mathf.Abs(LastDrag - Input.mousePosition.x);
 				}
 				else

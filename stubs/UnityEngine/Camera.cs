@@ -10,6 +10,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
+        public Color backgroundColor;
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main =>

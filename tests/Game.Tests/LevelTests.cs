@@ -122,7 +122,7 @@ public class LevelTests
     {
         World.Fresh();
         Level.Managers();
-        GameObject[,] tiles = Level.Floor("#", "#");
+        GameObject[,] tiles = Level.Floor("#", "#", "#");
         Camera camera = Level.MainCamera(Vector3.zero);
         MoveCharacter player = Level.Player<MoveCharacter>();
         MapMakerNew map = Level.Map(player, tiles[0, 0].transform.position, camera, m => m.NextSceneIDToLoad = 15);
@@ -132,7 +132,8 @@ public class LevelTests
         exit.transform.position = tiles[0, 1].transform.position + Up;
         Host.Step();
 
-        Level.TapTile(tiles[0, 1]);
+        // Walking on past the exit tile crosses its trigger.
+        Level.TapTile(tiles[0, 2]);
         World.Run(1.1f);
         Assert.Equal(15, SaveManager.SaveManagerRef.GetLastPlayedEpisodeSceneID());
         map.NextSceneIDToLoad = 16;
