@@ -4,8 +4,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    [Flags]
+    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
     public sealed class Camera : Behaviour
     {
+        public DepthTextureMode depthTextureMode;
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;

@@ -43,8 +43,11 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Active() => objects.Where(g => !g.destroyed && g.activeInHierarchy).ToArray();
 
+        /// <summary>The scripts that run: all of them in play, only [ExecuteInEditMode] ones while the editor edits.</summary>
         static IEnumerable<MonoBehaviour> Scripts() =>
-            objects.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
+            objects.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().Where(Runs);
+
+        static bool Runs(MonoBehaviour m) => Application.isPlaying || m.GetType().IsDefined(typeof(ExecuteInEditMode), true);
 
         /// <summary>Empties the world, time, input and scene, and points PlayerPrefs at the data folder.</summary>
         public static void Reset(string dataFolder)
@@ -73,6 +76,10 @@ namespace UnityEngine
         {
             Time.Advance(seconds);
             Input.NextFrame();
+            // A press on a collider sends OnMouseDown to its object's scripts.
+            if (Input.GetMouseButtonDown(0) && Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+                foreach (MonoBehaviour m in hit.collider.gameObject.components.OfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled).ToArray())
+                    Send(m, "OnMouseDown");
             foreach (MonoBehaviour m in Scripts())
                 if (m.onEnableCalled && !m.started && !m.destroyed)
                 {
@@ -141,7 +148,7 @@ namespace UnityEngine
         /// <summary>Brings a component's Awake, OnEnable and OnDisable up to date with its object and its enabled flag.</summary>
         internal static void Refresh(Component c)
         {
-            if (!(c is MonoBehaviour m) || m.destroyed) return;
+            if (!(c is MonoBehaviour m) || m.destroyed || !Runs(m)) return;
             bool active = m.gameObject.activeInHierarchy;
             if (active && !m.awoken)
             {

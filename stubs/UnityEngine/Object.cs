@@ -37,9 +37,16 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => type == typeof(GameObject)
-            ? Host.Active().Cast<Object>().ToArray()
-            : Host.Active().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+        /// <summary>Active objects of the type; the array's element type is the type asked for, as in the engine.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Object[] found = type == typeof(GameObject)
+                ? Host.Active().Cast<Object>().ToArray()
+                : Host.Active().SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
