@@ -1,5 +1,6 @@
 // The start: does the engine's part when the game is opened - builds the boot scene (build index 0) and runs it.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -45,39 +46,29 @@ public static class Program
         fader.transform.SetParent(prefabs.transform);
         fader.AddComponent<SimpleSceneFader>();
 
-        // As a scene loads, every object's fields are set before any Awake runs.
-        GameObject saveManager = Inactive("SaveManager");
-        saveManager.AddComponent<SaveManager>();
-        GameObject localization = Inactive("LocalizationService");
-        localization.AddComponent<LocalizationService>();
-        GameObject analytics = Inactive("GameAnalytics");
-        analytics.AddComponent<GameAnalyticsScript>();
-        GameObject audio = Inactive("AudioSourceManager");
-        audio.AddComponent<AudioSourceManager>();
-        GameObject timer = Inactive("BackgroundTimerManager");
-        timer.AddComponent<BackgroundTimerManager>();
-        GameObject purchaser = Inactive("Purchaser");
-        purchaser.AddComponent<Purchaser>();
-        GameObject ads = Inactive("Advertisment");
+        // As a scene loads, every object's fields are set before any Awake runs: the managers wake together.
+        var scene = new List<GameObject>();
+        T Add<T>() where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            scene.Add(go);
+            return go.AddComponent<T>();
+        }
+        Add<SaveManager>();
+        Add<LocalizationService>();
+        Add<GameAnalyticsScript>();
+        Add<AudioSourceManager>();
+        Add<BackgroundTimerManager>();
+        Add<Purchaser>();
+        Advertisment ads = Add<Advertisment>();
         var adsLog = new GameObject("AdsLog");
         adsLog.transform.SetParent(ads.transform);
-        ads.AddComponent<Advertisment>().TextString = adsLog.AddComponent<UnityEngine.UI.Text>();
-        GameObject unityAds = Inactive("UnityAds");
-        unityAds.AddComponent<UnityAds>();
-        GameObject playGames = Inactive("GPGSmanager");
-        playGames.AddComponent<GPGSmanager>();
-        GameObject levelSelection = Inactive("LevelSelectionManager");
-        levelSelection.AddComponent<LevelSelectionManager>().SSFPrefab = fader;
-        GameObject logoPage = Inactive("LogoPage");
-        logoPage.AddComponent<LogoPageController>();
-        foreach (GameObject go in new[] { saveManager, localization, analytics, audio, timer, purchaser, ads, unityAds, playGames, levelSelection, logoPage })
-            go.SetActive(true);
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
+        ads.TextString = adsLog.AddComponent<UnityEngine.UI.Text>();
+        Add<UnityAds>();
+        Add<GPGSmanager>();
+        Add<LevelSelectionManager>().SSFPrefab = fader;
+        Add<LogoPageController>();
+        foreach (GameObject go in scene) go.SetActive(true);
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         /// <summary>False while the host plays the editor's part (edit mode).</summary>
         public static bool isPlaying { get; set; } = true;
-        public static string persistentDataPath => PlayerPrefs.folder;
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 

@@ -17,9 +17,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public Component GetComponent(string type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -68,24 +65,15 @@ namespace UnityEngine
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this && c.Runs(routine))) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(string methodName) { foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this && c.method == methodName)) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this)) c.done = true; }
 
-        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, -1f));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, repeatRate));
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time));
     }
 
     /// <summary>A running coroutine: a stack of nested routines and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string method;
         readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object waitingFor;
         internal int yieldedFrame;
@@ -95,11 +83,7 @@ namespace UnityEngine
         {
             this.owner = owner;
             stack.Push(routine);
-            string n = routine.GetType().Name;
-            method = n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
-
-        internal bool Runs(IEnumerator routine) => stack.Contains(routine);
 
         /// <summary>True when what the coroutine waits for has come, in the given phase of the frame.</summary>
         internal bool Ready(bool endOfFrame)

@@ -64,11 +64,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
         public Component GetComponent(string type) => Live.FirstOrDefault(c => IsNamed(c.GetType(), type));
         static bool IsNamed(Type t, string name) => t != null && (t.Name == name || IsNamed(t.BaseType, name));
-        public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) =>
-            transform.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Live).OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             transform.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Live).OfType<T>().ToArray();
@@ -96,7 +91,6 @@ namespace UnityEngine
             return Host.Active().FirstOrDefault(g => g.name == name);
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Host.Active().FirstOrDefault(g => g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Active().Where(g => g.tag == tag).ToArray();
     }

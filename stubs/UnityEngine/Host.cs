@@ -33,11 +33,10 @@ namespace UnityEngine
         {
             internal readonly MonoBehaviour owner;
             internal readonly string method;
-            internal float at;
-            internal readonly float repeat;
-            internal Invocation(MonoBehaviour owner, string method, float at, float repeat)
+            internal readonly float at;
+            internal Invocation(MonoBehaviour owner, string method, float at)
             {
-                this.owner = owner; this.method = method; this.at = at; this.repeat = repeat;
+                this.owner = owner; this.method = method; this.at = at;
             }
         }
 
@@ -91,7 +90,7 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (Time.time < i.at || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!i.owner.destroyed) Send(i.owner, i.method);
             }
             Resume(false);

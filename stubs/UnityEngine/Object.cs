@@ -48,14 +48,11 @@ namespace UnityEngine
             return typed;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = (T)Clone(original, t => { t.position = position; t.rotation = rotation; });
             return copy;
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Clone(original, t => t.SetParent(parent, false));
 
         static Object Clone(Object original, Action<Transform> place)
         {

@@ -118,26 +118,16 @@ namespace UnityEngine
         public Transform transform => collider.transform;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public sealed class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
+        /// <summary>A force over one physics step on a body of unit mass.</summary>
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            if (!isKinematic) velocity += force * Time.deltaTime;
         }
     }
 
@@ -155,7 +145,6 @@ namespace UnityEngine
             Host.Active().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
 
         /// <summary>The nearest enabled collider along the ray, by its world box; a box around the origin is not hit.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)

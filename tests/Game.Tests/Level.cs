@@ -122,6 +122,17 @@ static class Level
             set?.Invoke(m);
         });
 
+    /// <summary>A level: the managers, floor tiles (see Floor), a camera over the given point, the player on tile (0,0).</summary>
+    public static MoveCharacter Stage(Vector3 over, out GameObject[,] tiles, params string[] rows)
+    {
+        Managers();
+        tiles = Floor(rows);
+        Camera camera = MainCamera(over);
+        MoveCharacter player = Player<MoveCharacter>();
+        Map(player, tiles[0, 0].transform.position, camera);
+        return player;
+    }
+
     /// <summary>Presses and releases the pointer over a world point, a frame each.</summary>
     public static void Tap(Vector3 world)
     {

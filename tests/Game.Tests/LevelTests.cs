@@ -202,11 +202,8 @@ public class LevelTests
     public void PortalTeleportsThePlayerOnceAndHandsOverTheWalk()
     {
         World.Fresh();
-        GameManager manager = Level.Managers();
-        GameObject[,] tiles = Level.Floor("#.##");
-        Camera camera = Level.MainCamera(new Vector3(1.5f, 0f, 0f));
-        MoveCharacter player = Level.Player<MoveCharacter>();
-        Level.Map(player, tiles[0, 0].transform.position, camera);
+        MoveCharacter player = Level.Stage(new Vector3(1.5f, 0f, 0f), out GameObject[,] tiles, "#.##");
+        GameManager manager = GameManager.ManagerRef;
         Portal portal = World.Make<Portal>("Portal", p =>
         {
             p.DestinationObj = tiles[2, 0];

@@ -23,12 +23,8 @@ public class PuzzleTests
     public void PlayerPushesTheLeverAndItsMoveFiresTheSideEvent()
     {
         World.Fresh();
-        Level.Managers();
         AudioClipCollection clips = Level.Clips();
-        GameObject[,] tiles = Level.Floor("###");
-        Camera camera = Level.MainCamera(new Vector3(1f, 0f, 0f));
-        MoveCharacter player = Level.Player<MoveCharacter>();
-        Level.Map(player, tiles[0, 0].transform.position, camera);
+        MoveCharacter player = Level.Stage(new Vector3(1f, 0f, 0f), out GameObject[,] tiles, "###");
         var lever = new GameObject("Lever");
         lever.SetActive(false);
         lever.transform.position = new Vector3(2f, 0f, 1f);

@@ -35,12 +35,8 @@ public class RotationTests
     public void LeverDragTurnsTheFloorAndItSnapsToARightAngle()
     {
         World.Fresh();
-        Level.Managers();
         AudioClipCollection clips = Level.Clips();
-        GameObject[,] tiles = Level.Floor("####");
-        Camera camera = Level.MainCamera(new Vector3(3f, 0f, 0f));
-        MoveCharacter player = Level.Player<MoveCharacter>();
-        Level.Map(player, tiles[0, 0].transform.position, camera);
+        MoveCharacter player = Level.Stage(new Vector3(3f, 0f, 0f), out GameObject[,] tiles, "####");
         RootRotating rotating = Rotater(clips, out GameObject handle);
         PillarSlider pillar = World.Make<PillarSlider>("Pillar", p =>
         {
@@ -97,12 +93,8 @@ public class RotationTests
     public void SelfRotationTurnsOnceByItsAmountWhenEntered()
     {
         World.Fresh();
-        Level.Managers();
         AudioClipCollection clips = Level.Clips();
-        GameObject[,] tiles = Level.Floor("#");
-        Camera camera = Level.MainCamera(Vector3.zero);
-        MoveCharacter player = Level.Player<MoveCharacter>();
-        Level.Map(player, tiles[0, 0].transform.position, camera);
+        MoveCharacter player = Level.Stage(Vector3.zero, out GameObject[,] tiles, "#");
         RootRotating rotating = Rotater(clips, out _, r => { r.isSelfAutoRotation = true; r.HowMuchRotation = 90f; r.RotationDirection = 1; });
         var trigger = new GameObject("SelfTrigger");
         trigger.AddComponent<BoxCollider>().isTrigger = true;
