@@ -35,19 +35,22 @@ namespace Daytime
 
         void Serve()
         {
-            try
+            while (true)
             {
-                while (true)
+                TcpClient client;
+                // Accepting fails once the server is stopped.
+                try { client = listener.AcceptTcpClient(); }
+                catch (Exception e) when (e is SocketException || e is InvalidOperationException || e is ObjectDisposedException) { return; }
+                try
                 {
-                    using (TcpClient client = listener.AcceptTcpClient())
+                    using (client)
                     {
                         byte[] reply = Encoding.ASCII.GetBytes(Reply(DateTime.UtcNow));
                         client.GetStream().Write(reply, 0, reply.Length);
                     }
                 }
+                catch (System.IO.IOException) { }
             }
-            catch (SocketException) { }
-            catch (ObjectDisposedException) { }
         }
 
         public void Dispose() => listener.Stop();

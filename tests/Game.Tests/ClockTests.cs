@@ -16,13 +16,14 @@ public class ClockTests
         listener.Start();
         new Thread(() =>
         {
+            // Ends when the test stops the listener.
             try
             {
                 while (true)
                     using (TcpClient client = listener.AcceptTcpClient())
                         client.GetStream().Write(Encoding.ASCII.GetBytes(reply));
             }
-            catch (SocketException) { }
+            catch (Exception) { }
         }) { IsBackground = true }.Start();
         return listener;
     }

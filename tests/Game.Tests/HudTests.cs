@@ -148,7 +148,11 @@ public class HudTests
         {
             server.Prefixes.Add(address);
             server.Start();
-            server.BeginGetContext(r => { var c = server.EndGetContext(r); c.Response.StatusCode = 204; c.Response.Close(); }, null);
+            server.BeginGetContext(r =>
+            {
+                try { HttpListenerContext c = server.EndGetContext(r); c.Response.StatusCode = 204; c.Response.Close(); }
+                catch (Exception) { } // the listener was closed first
+            }, null);
             World.Run(9f);
             Assert.Equal("Off", check.WifiIcon.sprite.name);
             World.Run(1.1f);
