@@ -169,5 +169,20 @@ static class Level
         Host.Step();
     }
 
+    /// <summary>Presses at a screen point, drags along screen x a step a frame, then releases.</summary>
+    public static void DragScreenX(Vector3 screen, float pixelsPerFrame, int frames)
+    {
+        Host.Mouse(screen, true);
+        Host.Step();
+        for (int i = 0; i < frames; i++)
+        {
+            screen.x += pixelsPerFrame;
+            Host.Mouse(screen, true);
+            Host.Step();
+        }
+        Host.Mouse(screen, false);
+        Host.Step();
+    }
+
     public static void TapTile(GameObject tile) => Tap(tile.transform.position + new Vector3(0f, 0.5f, 0f));
 }

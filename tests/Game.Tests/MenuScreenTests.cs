@@ -33,19 +33,6 @@ public class MenuScreenTests
         });
     }
 
-    static void DragX(float from, float to, int frames)
-    {
-        Host.Mouse(new Vector3(from, 500f, 0f), true);
-        Host.Step();
-        for (int i = 1; i <= frames; i++)
-        {
-            Host.Mouse(new Vector3(from + (to - from) * i / frames, 500f, 0f), true);
-            Host.Step();
-        }
-        Host.Mouse(new Vector3(to, 500f, 0f), false);
-        Host.Step();
-    }
-
     [Fact]
     public void MapCameraPansWithinItsLimitsAndGlidesOnAfterRelease()
     {
@@ -146,7 +133,7 @@ public class MenuScreenTests
         Level.MainCamera(Vector3.zero);
         var map = new GameObject("Map");
         ScrollCamera scroll = World.Make<ScrollCamera>("Scroll", s => s.map = map.transform);
-        DragX(500f, 520f, 10);
+        Level.DragScreenX(new Vector3(500f, 500f, 0f), 2f, 10);
         float afterFirst = scroll.transform.localPosition.x;
         Assert.True(afterFirst < -20f);
         World.Run(1f);

@@ -3,21 +3,8 @@ using Xunit;
 
 public class PuzzleTests
 {
-    /// <summary>Presses over a world point and drags the pointer along screen x, a step a frame, then releases.</summary>
-    static void DragAlongX(Vector3 world, float pixelsPerFrame, int frames)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(world);
-        Host.Mouse(p, true);
-        Host.Step();
-        for (int i = 0; i < frames; i++)
-        {
-            p.x += pixelsPerFrame;
-            Host.Mouse(p, true);
-            Host.Step();
-        }
-        Host.Mouse(p, false);
-        Host.Step();
-    }
+    static void DragAlongX(Vector3 world, float pixelsPerFrame, int frames) =>
+        Level.DragScreenX(Camera.main.WorldToScreenPoint(world), pixelsPerFrame, frames);
 
     [Fact]
     public void PlayerPushesTheLeverAndItsMoveFiresTheSideEvent()
