@@ -4,7 +4,8 @@ using UnityEngine;
 /// The player's controller. A tap on a floor tile walks the player there, tile by tile, with the
 /// floor-value and A* rules of NPCCharacterMove; the tile it stands on is named "PlayerFloor". What was
 /// tapped decides what happens on arrival: a lever is pushed, a box friend in the way is pushed, on
-/// the tile behind a stone the stone is pushed, and on the magic portal's tile the portal opens.
+/// the tile behind a stone the stone is pushed, on the magic portal's tile the portal opens, and on
+/// the key pillar's tile an available gem is collected. A walk stops before another player's tile.
 /// </summary>
 public class MoveCharacter : NPCCharacterMove
 {
@@ -132,6 +133,20 @@ public class MoveCharacter : NPCCharacterMove
     }
 
     /// <summary>
+    /// Another player's tile ("PlayerFloor") is not stepped on: the walk ends before it, as before the box friend.
+    /// </summary>
+    protected override void MoveTo(GameObject obj, Vector3 dir)
+    {
+        if (obj.name == "PlayerFloor")
+        {
+            StopMoving();
+            Arrived();
+            return;
+        }
+        base.MoveTo(obj, dir);
+    }
+
+    /// <summary>
     /// Moves one frame along the current step; a finished step marks the new tile and starts the next.
     /// </summary>
     protected void Walk()
@@ -144,7 +159,11 @@ public class MoveCharacter : NPCCharacterMove
         transform.Translate((Vector3.forward + Vector3.up * updown) * Time.deltaTime * NPC_Speed, Space.Self);
         if (moving <= 0)
         {
-            standingFloor.name = FloorNameBeforeChange;
+            // A tile renamed while the player stood on it (a used stone floor) keeps its new name.
+            if (standingFloor.name == "PlayerFloor")
+            {
+                standingFloor.name = FloorNameBeforeChange;
+            }
             transform.position = moveDest;
             standingFloor = destFloor;
             FloorNameBeforeChange = standingFloor.name;
@@ -205,6 +224,11 @@ public class MoveCharacter : NPCCharacterMove
         if (MagicalPortalInManager.MagiclaPortalInRef != null && MagicalPortalInManager.MagiclaPortalInRef.transform.position == StandingFloor.transform.position)
         {
             MagicalPortalInManager.MagiclaPortalInRef.BeginMagicalPortalEnd();
+        }
+        // The gem on its key pillar is collected by arriving on the pillar's tile once it is available.
+        if (GemCollectionManager.GemCollectionRef != null && GemCollectionManager.GemCollectionRef.isGemAvailable && GemCollectionManager.GemCollectionRef.transform.position == StandingFloor.transform.position)
+        {
+            GemCollectionManager.GemCollectionRef.ShowGemColletionScene();
         }
         // On the tile behind a stone ("RockToPush") the player pushes it; the push animation's event
         // rolls the stone.

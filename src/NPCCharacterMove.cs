@@ -181,7 +181,7 @@ public class NPCCharacterMove : MonoBehaviour {
 	/// <summary>
 	/// Starts a one-tile step. On a side-on slope the step is refused and nothing changes.
 	/// </summary>
-	protected void MoveTo(GameObject obj, Vector3 dir) {
+	protected virtual void MoveTo(GameObject obj, Vector3 dir) {
 		updown = 0;
 		if (standingFloor.name [0] == 'S') {
 			SlopeType type = GetSlopeType (this.standingFloor, dir);

@@ -146,6 +146,14 @@ public class BoxAndStoneTests
         World.Run(1.5f);
         Assert.True(stone.transform.position.z > 4f);
         Assert.Equal("Floor", hole.tag);
+
+        // The used push floor keeps its new name once the player steps off, and does not push again.
+        Level.TapTile(tiles[0, 0]);
+        World.Run(1.2f);
+        Assert.Equal("Cube", tiles[0, 1].name);
+        Level.TapTile(tiles[0, 1]);
+        World.Run(1.2f);
+        Assert.Single(player.PlayerArtObj.GetComponent<Animator>().Triggers, "StonePush");
     }
 
     [Fact]

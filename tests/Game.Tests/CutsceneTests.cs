@@ -30,13 +30,16 @@ public class CutsceneTests
         World.Fresh();
         World.InScene(14);
         AudioClipCollection clips = Level.Clips();
-        Camera camera = Stage(out MapMakerNew map);
+        GameObject[,] tiles = Level.Floor("##");
+        MoveCharacter player = Level.Player<MoveCharacter>();
+        Camera camera = Stage(out MapMakerNew map, player, tiles);
         map.MyLevelNumber = 3;
         SaveManager.SaveManagerRef.SetNumberOfLevelUnlocked(3);
         SaveManager.SaveManagerRef.SetLastPlayedLevel(3);
         map.NextSceneIDToLoad = 15;
         var keyObj = new GameObject("KeyPillar");
         keyObj.SetActive(false);
+        keyObj.transform.position = tiles[1, 0].transform.position;
         keyObj.AddComponent<Animator>();
         Level.Sound(keyObj, clips);
         GemCollectionManager gem = keyObj.AddComponent<GemCollectionManager>();
@@ -51,7 +54,7 @@ public class CutsceneTests
         gem.GemCollectedTriggerStr = "GEM_TAKEN";
         gem.SceneChangeDelay = 2f;
         keyObj.SetActive(true);
-        World.Make<GemPillarTrigger>("GemTrigger", t => { t.EventNameToListen = "GEM_PILLAR"; t.gameObject.AddComponent<BoxCollider>().isTrigger = true; });
+        World.Make<GemPillarTrigger>("GemTrigger", t => { t.EventNameToListen = "GEM_PILLAR"; t.gameObject.AddComponent<BoxCollider>().isTrigger = true; t.transform.position = new Vector3(0f, 0f, 9f); });
         bool taken = false;
         EventManager.StartListening("GEM_TAKEN", () => taken = true);
         Host.Step();
@@ -65,8 +68,15 @@ public class CutsceneTests
         Assert.Equal("WhenKeyPillariscomingout", keyObj.GetComponent<AudioSource>().clip.name);
         Assert.True(gem.GreenGlowParticle.isPlaying);
 
-        gem.ShowGemColletionScene();
-        Host.Step();
+        // Before the key pillar's animation makes the gem available, its tile holds nothing to collect.
+        Level.TapTile(tiles[1, 0]);
+        World.Run(1.1f);
+        Assert.NotEqual(gem.CamTargetPosition, camera.transform.position);
+        Level.TapTile(tiles[0, 0]);
+        World.Run(1.1f);
+        gem.SetAsGemAvailable();
+        Level.TapTile(tiles[1, 0]);
+        World.Run(1.1f);
         Assert.Equal(gem.CamTargetPosition, camera.transform.position);
         Assert.Equal(4f, camera.orthographicSize);
         Assert.True(taken);

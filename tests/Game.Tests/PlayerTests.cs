@@ -82,6 +82,38 @@ public class PlayerTests
     }
 
     [Fact]
+    public void APlayerStopsBeforeTheSecondPlayersTile()
+    {
+        World.Fresh();
+        Level.Managers();
+        GameObject[,] tiles = Level.Floor("#####");
+        Camera camera = Level.MainCamera(new Vector3(2f, 0f, 0f));
+        MoveCharacter player = Level.Player<MoveCharacter>();
+        MoveCharacter second = Level.Player<MoveCharacter>("Player2");
+        Level.Map(player, tiles[0, 0].transform.position, camera, m =>
+        {
+            m.isDuplicatePlayer = true;
+            m.MainPlayer2Obj = second.gameObject;
+            m.MapPlayerPos2 = tiles[1, 0].transform.position;
+        });
+        Host.Step();
+
+        // The first step would land on the other player's tile.
+        Level.TapTile(tiles[3, 0]);
+        World.Run(3f);
+        Assert.Same(tiles[0, 0], player.StandingFloor);
+        Assert.Same(tiles[3, 0], second.StandingFloor);
+
+        // A later step would.
+        Level.TapTile(tiles[4, 0]);
+        World.Run(5f);
+        Assert.Same(tiles[3, 0], player.StandingFloor);
+        Assert.Same(tiles[4, 0], second.StandingFloor);
+        Assert.Equal("PlayerFloor", tiles[3, 0].name);
+        Assert.Equal("Cube", tiles[2, 0].name);
+    }
+
+    [Fact]
     public void TapOnTheBoxWalksToItsFloorAndReadiesThePush()
     {
         World.Fresh();
