@@ -71,11 +71,15 @@ public class SaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds energy, never beyond the cap.
+    /// Adds energy, never beyond the cap; a running energy HUD shows it and counts on from it.
     /// </summary>
     public void RefillEnergyBar(int Value_)
     {
         EnergyCount = (int)Math.Min((long)EnergyCount + Value_, EnergyFull);
+        if (EnergyManager.EnergyManagerRef != null)
+        {
+            EnergyManager.EnergyManagerRef.RefillCompleteBar();
+        }
     }
 
     public int EnergyCount { get { return PlayerPrefs.GetInt("EnergyCount", EnergyFull); } set { PlayerPrefs.SetInt("EnergyCount", value); } }

@@ -1,5 +1,5 @@
 // Stand-in for Google Mobile Ads: a plain ad network. An ad loads on the next frame (unless a test takes the fill
-// away with StandInAdServer.Fill), and a loaded ad, when shown, is watched to its end.
+// away with StandInAdServer.Fill), and a loaded ad, when shown, is watched to its end on a later frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -79,8 +79,11 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             StandInAdServer.Shown.Add(unit);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Host.Later(() =>
+            {
+                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            });
         }
     }
 

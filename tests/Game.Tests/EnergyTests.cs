@@ -28,6 +28,35 @@ public class EnergyTests
     }
 
     [Fact]
+    public void GrantedEnergyShowsAtOnceAndTheCountdownCountsOnFromIt()
+    {
+        World.Fresh();
+        World.InScene(10);
+        StandInStore.Forget();
+        SaveManager save = Store.Services(1, TimeSpan.FromMinutes(10));
+        World.Make<GameManager>("GameManager");
+        Purchaser purchaser = World.Make<Purchaser>("Purchaser");
+        Advertisment ads = Store.Ads();
+        EnergyManager energy = Store.Energy();
+        World.Run(1f);
+        Assert.Equal("1", energy.EnergyCountText.text);
+
+        StandInStore.PayNextPurchase();
+        purchaser.BuyRefillEnergyPack();
+        StandInStore.PayNextPurchase();
+        purchaser.BuyRefillEnergyPack();
+        Assert.Equal("7", energy.EnergyCountText.text);
+        ads.ShowRewardedAds();
+        Host.Step();
+        Assert.Equal("8", energy.EnergyCountText.text);
+
+        Host.Run(1202f, 1f);
+        Assert.Equal(9, save.EnergyCount);
+        Assert.Equal("9", energy.EnergyCountText.text);
+        StandInStore.Forget();
+    }
+
+    [Fact]
     public void ADayFillsTheBarAndFocusRecountsFromTheSave()
     {
         World.Fresh();

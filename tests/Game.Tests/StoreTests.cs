@@ -35,6 +35,7 @@ public class StoreTests
         Assert.Equal(0, save.EnergyCount);
 
         popup.ShowRewardedAD();
+        Host.Step();
         Assert.Equal(1, save.EnergyCount);
         Assert.Single(StandInAdServer.Shown);
         Assert.Contains("IAP_WATCHVIDEO_PRESSED", Events);
@@ -160,11 +161,23 @@ public class StoreTests
         World.Run(24f);
         Assert.True(ads.isRewardedAdLoaded());
         ads.ShowRewardedAds();
+        Host.Step();
         Assert.Equal(2, save.EnergyCount);
         Assert.Single(StandInAdServer.Shown);
 
+        // The next Google video reloads 2 s after the close.
+        World.Run(1.5f);
+        Assert.False(ads.isRewardedAdLoaded());
+        World.Run(1f);
+        Assert.True(ads.isRewardedAdLoaded());
+        ads.ShowRewardedAds();
+        Host.Step();
+        Assert.Equal(3, save.EnergyCount);
+        Assert.Equal(2, StandInAdServer.Shown.Count);
+        Assert.Single(Advertisement.Shown);
+
         Assert.True(ads.isInterstitialsLoaded());
         ads.ShowInterstitialAd();
-        Assert.Equal(2, StandInAdServer.Shown.Count);
+        Assert.Equal(3, StandInAdServer.Shown.Count);
     }
 }
