@@ -107,11 +107,13 @@ public class MainMenuCameraTouch : MonoBehaviour
                     // Speed is release distance in pixels divided by hold time. For example, 300
                     // px in 0.5 s gives 600.
                     speed = Vector3.Distance(startPos, EndPos) / endTime;
+                    // The glide goes the way the whole press went, not only its last frame.
+                    RELATIVE_X_POS = startPos.x - EndPos.x;
                     isMouseReleasedNow = true;
                 }
 
-                // After a release the camera glides on in the drag's direction until the speed
-                // runs out.
+                // After a release the camera glides on in the press's direction, within the limits,
+                // until the speed runs out.
                 if (WasMousePressed == true && isMouseReleasedNow == true)
                 {
                     if (RELATIVE_X_POS > 0)
@@ -127,6 +129,10 @@ public class MainMenuCameraTouch : MonoBehaviour
                         TempPosition.x = Mathf.Lerp(TempPosition.x, TempPosition.x - (speed), Time.deltaTime * (speed) * 0.2f);
                         this.transform.position = TempPosition;
                     }
+
+                    // The glide keeps to the drag's boundary limits.
+                    TempPosition.x = Mathf.Clamp(TempPosition.x, LeftBoundaryLimit, RightBoundaryLimit);
+                    this.transform.position = TempPosition;
 
 
                     if (speed > 0)

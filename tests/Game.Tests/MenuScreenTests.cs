@@ -34,12 +34,13 @@ public class MenuScreenTests
     }
 
     [Fact]
-    public void MapCameraPansWithinItsLimitsAndGlidesOnAfterRelease()
+    public void MapCameraPansWithinItsLimitsAndGlidesOnTheDragsWayAfterRelease()
     {
         MainMenuCameraTouch camera = MapCamera(4, 1);
         Host.Step();
         Assert.Equal(15f, camera.transform.position.x);
 
+        // A slow drag that moves the camera right, with a still last frame: the glide still goes right.
         Host.Mouse(new Vector3(500f, 500f, 0f), true);
         Host.Step();
         for (int i = 1; i <= 40; i++)
@@ -47,13 +48,23 @@ public class MenuScreenTests
             Host.Mouse(new Vector3(500f - i, 500f, 0f), true);
             Host.Step();
         }
+        Host.Step();
         float released = camera.transform.position.x;
         Assert.True(released > 15f);
         Host.Mouse(new Vector3(460f, 500f, 0f), false);
         World.Run(0.5f);
-        Assert.True(camera.transform.position.x - released > 1f);
+        Assert.InRange(camera.transform.position.x - released, 1f, 82f - released);
+
+        // Fast flicks glide to the limits and stay there, either way.
+        Level.DragScreenX(new Vector3(900f, 500f, 0f), -100f, 5);
+        World.Run(0.5f);
+        Assert.Equal(82f, camera.transform.position.x);
+        Level.DragScreenX(new Vector3(100f, 500f, 0f), 100f, 5);
+        World.Run(0.5f);
+        Assert.Equal(0f, camera.transform.position.x);
 
         // Dragged far to the right, the camera stops at its left limit while held.
+        camera.SetCameraAtCurrentLevel();
         Host.Mouse(new Vector3(100f, 500f, 0f), true);
         Host.Step();
         for (int i = 1; i <= 60; i++)
