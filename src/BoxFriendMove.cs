@@ -842,12 +842,13 @@ public class BoxFriendMove : MonoBehaviour
                         }
                     }
                     // The chain continues while pushes remain and the goal is not reached.
-                    // Otherwise eligibility, direction and speed reset for the next push.
+                    // When no further step starts, eligibility, direction and speed reset for the
+                    // next push.
                     if (PushCount > 0 && !isDestinationObjectReached)
                     {
                         PlayerPushBoxFriend();
                     }
-                    else {
+                    if (moving <= 0) {
                         IsEligibleForPlayerPush = false;
                         PushCount = 0;
                         LastPlayerPushDirection = Vector3.zero;

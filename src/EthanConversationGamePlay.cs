@@ -256,6 +256,8 @@ public class EthanConversationGamePlay : MonoBehaviour
             EthanImageAnimatorBottom.SetTrigger("BottomSide_ComingIn");
             ChatTextBox_BOTTOM.GetComponent<TextController>().ShowText();
         }
+        // Every line shown ignores taps until its duration has passed, whatever chat came before.
+        isInputTaken = true;
         StartCoroutine(SetVisiblityDelay(ChatDuration));
         // Advanced after showing, so HidePopUp compares the count of lines already shown with the
         // total.

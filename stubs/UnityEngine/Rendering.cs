@@ -29,7 +29,6 @@ namespace UnityEngine
         public Material() { properties = new Dictionary<string, object>(); }
         public Material(Material source) { name = source.name; properties = new Dictionary<string, object>(source.properties); }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string name, Color value) => properties[name] = value;
         public Color GetColor(string name) => properties.TryGetValue(name, out object v) ? (Color)v : Color.white;
         public void SetFloat(string name, float value) => properties[name] = value;

@@ -66,6 +66,14 @@ public class BoxAndStoneTests
         Assert.Equal("Child0", homing.transform.GetChild(0).name);
         World.Run(3f);
         Assert.Equal(tiles[2, 2].transform.position + Up, homing.transform.position);
+
+        // The chain that ran into the blocked tile was reset: the next push takes 2 s a tile again.
+        tiles[0, 4].name = "Cube";
+        Level.Tap(blocked.transform.position);
+        World.Run(4.2f);
+        events.PlayerBoxPushEvent();
+        World.Run(2.1f);
+        Assert.Same(tiles[0, 4], moverA.StandingFloor);
     }
 
     [Fact]

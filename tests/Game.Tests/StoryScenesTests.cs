@@ -99,6 +99,8 @@ public class StoryScenesTests
         var idle = new RedWomenRandomIdleAnim();
         for (int i = 0; i < 10; i++)
         {
+            // Out of range beforehand, so an entry that sets nothing fails.
+            animator.SetInteger("IdleIndex", -1);
             idle.OnStateEnter(animator, default(AnimatorStateInfo), 0);
             Assert.InRange(animator.GetInteger("IdleIndex"), 0, 1);
         }

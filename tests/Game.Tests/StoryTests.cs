@@ -146,6 +146,16 @@ public class StoryTests
         Assert.Contains("TopSide_ComingOut", bubble.TopPopupObj.GetComponent<Animator>().Triggers);
         World.Run(3.1f);
         Assert.False(bubble.GameplayConversationPopUpObj.activeSelf);
+
+        // A tap chat after a timed one: its first line ignores taps until its duration has passed.
+        var bottomTriggers = bubble.BottomPopupObj.GetComponent<Animator>().Triggers;
+        EventManager.TriggerEvent("TAP_CHAT");
+        World.Run(1.5f);
+        Story.Tap();
+        Assert.Equal("BottomSide_ComingIn", bottomTriggers[bottomTriggers.Count - 1]);
+        World.Run(1.6f);
+        Story.Tap();
+        Assert.Equal("BottomSide_ComingOut", bottomTriggers[bottomTriggers.Count - 1]);
     }
 
     [Fact]
