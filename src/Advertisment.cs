@@ -35,15 +35,21 @@ public class Advertisment : MonoBehaviour
     void Awake()
     {      
         DontDestroyOnLoad(transform.gameObject);
-        // Every instance survives scene loads, but only the first becomes the shared reference.
+        // Only the first instance survives scene loads and becomes the shared reference; a copy from a
+        // reloaded scene goes, so that the shared rewarded video has one listener.
         if (AdvertismentManagerRef == null) //if there is no reference make this ref
         {
             AdvertismentManagerRef = this;
+        }
+        else
+        {
+            Destroy(transform.gameObject);
         }
     }
     
     private void Start()
     {
+        if (AdvertismentManagerRef != this) return;
         MobileAds.Initialize(Game_appId);
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         //load reward ads
@@ -174,6 +180,7 @@ public class Advertisment : MonoBehaviour
         interstitial.LoadAd(request);
         interstitial.OnAdFailedToLoad += InterstitialFailed;
         interstitial.OnAdLoaded += InterstitialisLoaded;
+        interstitial.OnAdClosed += InterstitialClosed;
     }
 
     public void ShowFullScreen()
@@ -187,12 +194,11 @@ public class Advertisment : MonoBehaviour
         // RequestInterstitial.
         if (interstitial.IsLoaded())
         {
-            TextString.text += ", ShowInterstitialAd" + "->New Request";
+            TextString.text += ", ShowInterstitialAd";
             Debug.Log("ShowInterstitialAd");
             interstitial.Show();
             InterstitialAdsFailedCount = 0;
-            // The next load starts straight after Show rather than waiting for a close event.
-            RequestInterstitial();
+            // The next load starts when the shown ad closes (InterstitialClosed), not while it is on screen.
             return (true);
         }
         else 
@@ -227,5 +233,9 @@ public class Advertisment : MonoBehaviour
         InterstitialAdFetchTimer = 0f;
         TextString.text += ", InterstitialisLoaded";
         Debug.Log(("InterstitialLoaded  to Loaded"));
+    }
+    public void InterstitialClosed(object sender, EventArgs args)
+    {
+        RequestInterstitial();
     }
 }

@@ -10,11 +10,12 @@ public class BackgroundTimerManager : MonoBehaviour
     /// Set in Awake. The energy code reads time through this reference.
     /// </summary>
     public static BackgroundTimerManager BackgroundRef;
-    private float StartTime;
+    // The snapshot and its origin are shared, as the flag that guards them is: a clock of a later scene reads them too.
+    private static float StartTime;
     // The time servers asked, first one only; a setting, so that a run can point it at another server.
     public static String[] servers = { "time.nist.gov", "time-b.nist.gov", "time-a.nist.gov" };
     [HideInInspector] public String serverResponse;
-    private int[] ServerTimeArray = new int[6];
+    private static int[] ServerTimeArray = new int[6];
     private int[] TempCurrentTime = new int[6];
 
     // Use this for initialization
@@ -28,7 +29,7 @@ public class BackgroundTimerManager : MonoBehaviour
     void Start()
     {
         // The server fetch and snapshot happen only while the shared flag is false. The flag is
-        // set afterwards so later Starts skip the network call.
+        // set afterwards so later Starts, of this or a later scene's clock, skip the network call.
         if (!SaveManager.SaveManagerRef.isServerTimeInitialized)
         {
             RefreshNISTDate();

@@ -32,9 +32,8 @@ public class UnityAds : MonoBehaviour
     /// <returns></returns>
     IEnumerator ShowAdWhenReady()
     {
-        // IsReady() without an id checks the default placement, not the rewarded one. The loop
-        // yields every frame until that is ready.
-        while (!Advertisement.IsReady())
+        // The loop yields every frame until the rewarded placement is ready.
+        while (!Advertisement.IsReady(Unity_RewardedPlacementID))
         {
             yield return null;
         }
@@ -77,7 +76,7 @@ public class UnityAds : MonoBehaviour
     }
     IEnumerator ShowFullScreenAdWhenReady()
     {
-        while (!Advertisement.IsReady())
+        while (!Advertisement.IsReady(Unity_NonRewardedPlacementID))
         {
             yield return null;
         }

@@ -1,5 +1,6 @@
 // Stand-in for Google Mobile Ads: a plain ad network. An ad loads on the next frame (unless a test takes the fill
-// away with StandInAdServer.Fill), and a loaded ad, when shown, is watched to its end on a later frame.
+// away with StandInAdServer.Fill), and a loaded ad, when shown, is watched to its end on a later frame (an interstitial
+// destroyed while on screen is not).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +14,7 @@ namespace GoogleMobileAds.Common
 
         public static bool Fill = true;
 
-        /// <summary>The ad units shown so far, oldest first.</summary>
+        /// <summary>The ad units shown so far (interstitials once watched to their end), oldest first.</summary>
         public static readonly List<string> Shown = new List<string>();
 
         internal static void Load(Action loaded, Action<string> failed) =>
@@ -96,6 +97,7 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
 
         public void LoadAd(AdRequest request) =>
             StandInAdServer.Load(
@@ -108,7 +110,12 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            StandInAdServer.Shown.Add(unit);
+            Host.Later(() =>
+            {
+                if (destroyed) return;
+                StandInAdServer.Shown.Add(unit);
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public void Destroy() => destroyed = true;

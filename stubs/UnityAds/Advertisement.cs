@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad network. Once initialized, its placements are
-// ready from the next frame, and a shown ad is watched to its end.
+// ready from the next frame (but those that a test holds back in Loading), and a shown ad is watched to its end.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +16,10 @@ namespace UnityEngine.Advertisements
     {
         static bool ready;
 
-        static Advertisement() { Host.Resetting += () => { ready = false; isShowing = false; Shown.Clear(); }; }
+        static Advertisement() { Host.Resetting += () => { ready = false; isShowing = false; Shown.Clear(); Loading.Clear(); }; }
+
+        /// <summary>The placements whose ad has not loaded yet, for tests.</summary>
+        public static readonly HashSet<string> Loading = new HashSet<string>();
 
         /// <summary>The placements shown so far, oldest first, for tests.</summary>
         public static readonly List<string> Shown = new List<string>();
@@ -26,13 +29,13 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string gameId) => Host.Later(() => ready = true);
 
         public static bool IsReady() => ready && !isShowing;
-        public static bool IsReady(string placementId) => IsReady();
+        public static bool IsReady(string placementId) => IsReady() && !Loading.Contains(placementId);
 
         public static void Show(string placementId) => Show(placementId, null);
 
         public static void Show(string placementId, ShowOptions options)
         {
-            if (!IsReady()) { options?.resultCallback?.Invoke(ShowResult.Failed); return; }
+            if (!IsReady(placementId)) { options?.resultCallback?.Invoke(ShowResult.Failed); return; }
             isShowing = true;
             Shown.Add(placementId);
             Host.Later(() =>

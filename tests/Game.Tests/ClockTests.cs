@@ -48,6 +48,12 @@ public class ClockTests
             BackgroundTimerManager clock = Clock();
             Assert.Contains("UTC(NIST)", clock.serverResponse);
             Assert.InRange((DateTime.UtcNow - AsDate(clock.GetNewTime())).TotalSeconds, -2, 5);
+
+            // The next scene's clock reads the snapshot that the first one took.
+            World.InScene(10);
+            BackgroundTimerManager next = World.Make<BackgroundTimerManager>("Clock");
+            Host.Step();
+            Assert.InRange((DateTime.UtcNow - AsDate(next.GetNewTime())).TotalSeconds, -2, 5);
         }
 
         World.Fresh();

@@ -76,10 +76,15 @@ public class MenuTests
         // A later session after the tutorial: the title shows once in the run, and non-buyers see the interstitial.
         Host.Reset(folder);
         menu = Menu.Build(2);
+        UnityEngine.Advertisements.Advertisement.Loading.Add("video");
         World.Run(0.5f);
         Assert.Equal(0f, menu.PillarObjects[0].transform.position.y);
         Assert.False(menu.InitalPillarTriggerFTUE.activeSelf);
         Assert.True(menu.GameTitleTextObj.activeSelf);
+        // The interstitial waits for its own placement.
+        Assert.Empty(UnityEngine.Advertisements.Advertisement.Shown);
+        UnityEngine.Advertisements.Advertisement.Loading.Clear();
+        Host.Step();
         Assert.Contains("video", UnityEngine.Advertisements.Advertisement.Shown);
         menu = Menu.Build(2);
         Host.Step();

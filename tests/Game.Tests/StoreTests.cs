@@ -176,8 +176,30 @@ public class StoreTests
         Assert.Equal(2, StandInAdServer.Shown.Count);
         Assert.Single(Advertisement.Shown);
 
+        // The interstitial is watched to its end; the next one loads after it closes.
         Assert.True(ads.isInterstitialsLoaded());
         ads.ShowInterstitialAd();
+        Host.Step();
         Assert.Equal(3, StandInAdServer.Shown.Count);
+        Host.Step();
+        Assert.True(ads.isInterstitialsLoaded());
+
+        // Unity Ads waits for its rewarded placement, not the default one.
+        Advertisement.Loading.Add("rewardedVideo");
+        UnityAds.UnityAdsRef.ShowRewardedAds();
+        World.Run(0.2f);
+        Assert.Equal(3, save.EnergyCount);
+        Advertisement.Loading.Clear();
+        World.Run(0.2f);
+        Assert.Equal(4, save.EnergyCount);
+
+        // The boot scene loads again: its copy of the ads object goes, and one video grants one energy.
+        World.InScene(0);
+        Store.Ads();
+        World.Run(3f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Advertisment>());
+        Advertisment.AdvertismentManagerRef.ShowRewardedAds();
+        Host.Step();
+        Assert.Equal(5, save.EnergyCount);
     }
 }
