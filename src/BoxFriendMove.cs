@@ -332,9 +332,9 @@ public class BoxFriendMove : MonoBehaviour
         Vector3[] dirs = { Vector3.forward, Vector3.right, Vector3.back, Vector3.left };
         AStarItem[] res_floors = new AStarItem[dirs.Length];
         Vector3 pos = obj.transform.position;
-        Vector3 current_floor_value = FloorFunc(pos);
         for (int i = 0; i < dirs.Length; i++)
         {
+            Vector3 current_floor_value = FloorFunc(pos);
             Vector3 dir = dirs[i];
             Vector3 dir_for_move = ArrangeDir(dir);
             Vector3 dir_for_calc = FloorFuncWithoutArrange(dir);

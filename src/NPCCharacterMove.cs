@@ -743,9 +743,9 @@ public class NPCCharacterMove : MonoBehaviour {
 	     Vector3[] dirs = { Vector3.forward, Vector3.right, Vector3.back, Vector3.left };
 		AStarItem[] result = new AStarItem[dirs.Length];
 		Vector3 floor_pos = obj.transform.position;
-		Vector3 floor_value = FloorFunc (floor_pos);
 		
 		for (int i = 0 ; i < dirs.Length ; i++) {
+			Vector3 floor_value = FloorFunc (floor_pos);
 			Vector3 dir = dirs [i];
 			Vector3 arranged_dir = ArrangeDir (dir);
 			Vector3 original_dir = FloorFuncWithoutArrange ( dir );
@@ -757,8 +757,6 @@ public class NPCCharacterMove : MonoBehaviour {
 				else if (type == SlopeType.slope_down) {
 					floor_value_to_find.x --;
 					floor_value_to_find.y --;
-					// floor_value is not reset per direction, so a slope_down step keeps lowering
-					// it for the directions after it.
 					floor_value.z --;
 				}
 			}

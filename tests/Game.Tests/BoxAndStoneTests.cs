@@ -74,6 +74,25 @@ public class BoxAndStoneTests
         events.PlayerBoxPushEvent();
         World.Run(2.1f);
         Assert.Same(tiles[0, 4], moverA.StandingFloor);
+
+        // A push with no way by the step rules moves nothing: the only way round leads over a slope
+        // whose back goes up hill, to the lower tile behind it.
+        World.Fresh();
+        Level.Managers();
+        GameObject start = Level.Tile(11f, 0f, 9f);
+        Level.Slope(10f, 0f, 10f, new Vector3(0f, 0.7071f, 0.7071f));
+        Level.Tile(11f, -1f, 10f);
+        Level.Tile(12f, -1f, 11f);
+        player = Level.Player<MoveCharacter>();
+        events = player.PlayerArtObj.AddComponent<PlayerAnimationEventRegister>();
+        blocked = Box(Level.Clips());
+        Level.Map(player, Level.Tile(12f, 0f, 9f).transform.position, Level.MainCamera(new Vector3(11f, 0f, 10f)),
+            m => { m.BoxFriendObj = blocked; m.BoxPlayerPos = start.transform.position; });
+        Host.Step();
+        Level.Tap(blocked.transform.position);
+        events.PlayerBoxPushEvent();
+        World.Run(3f);
+        Assert.Same(start, blocked.GetComponent<BoxFriendMove>().StandingFloor);
     }
 
     [Fact]

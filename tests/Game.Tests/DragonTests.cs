@@ -37,10 +37,7 @@ public class DragonTests
         Level.Managers();
         AudioClipCollection clips = Level.Clips();
         GameObject centre = Level.Tile(2f, 0f, 2f);
-        // A slope's mesh keeps its face normal at index 10.
-        var normals = new Vector3[11];
-        normals[10] = new Vector3(0f, 0.7071f, -0.7071f);
-        Level.Tile(2f, 0f, 3f, "SlopeStep").AddComponent<MeshFilter>().mesh = new Mesh { normals = normals };
+        Level.Slope(2f, 0f, 3f, new Vector3(0f, 0.7071f, -0.7071f));
         Level.Tile(2f, 0f, 1f, "BoxFriendFloor");
         GameObject right = Level.Tile(3f, 0f, 2f);
         GameObject turning = Level.Tile(3f, 0f, 3f);

@@ -43,6 +43,16 @@ static class Level
         return go;
     }
 
+    /// <summary>A slope tile: its name starts with S, and its mesh keeps its face normal at index 10.</summary>
+    public static GameObject Slope(float x, float y, float z, Vector3 normal)
+    {
+        var normals = new Vector3[11];
+        normals[10] = normal;
+        GameObject go = Tile(x, y, z, "Slope");
+        go.AddComponent<MeshFilter>().mesh = new Mesh { normals = normals };
+        return go;
+    }
+
     /// <summary>Floor tiles at y 0 wherever the row's character is '#'; rows run along z, characters along x.</summary>
     public static GameObject[,] Floor(params string[] rows)
     {

@@ -79,6 +79,19 @@ public class PlayerTests
         World.Run(2f);
         Assert.Equal(start, player.transform.position);
         Assert.Same(tiles[0, 0], player.StandingFloor);
+
+        // Nor is the lower tile behind a slope whose back goes up hill, after a way down its front was looked at.
+        World.Fresh();
+        Level.Managers();
+        Level.Slope(10f, 0f, 10f, new Vector3(0f, 0.7071f, 0.7071f));
+        GameObject low = Level.Tile(11f, -1f, 10f);
+        GameObject front = Level.Tile(10f, 0f, 11f);
+        player = Level.Player<MoveCharacter>();
+        Level.Map(player, front.transform.position, Level.MainCamera(new Vector3(10f, 0f, 10f)));
+        Host.Step();
+        Level.TapTile(low);
+        World.Run(3f);
+        Assert.Same(front, player.StandingFloor);
     }
 
     [Fact]
