@@ -32,6 +32,8 @@ public class FloorMovement : MonoBehaviour
 
     Vector3 tempPos;
     Vector3 TempPlayerPos;
+    // The frame in which a section of the active group last carried the player: once a frame.
+    static int PlayerCarriedFrame = -1;
 
     int HorizontalDir;
 
@@ -79,8 +81,8 @@ public class FloorMovement : MonoBehaviour
             }
         }
 
-        // Every section of the active group runs this block, so the player is moved once per
-        // matching section each frame.
+        // Every section of the active group runs this block; the first of them each frame carries
+        // the player.
         if (GameManager.FloorMovementGroupID == GroupID)
         {
            
@@ -163,7 +165,11 @@ public class FloorMovement : MonoBehaviour
 
             // Written even when no direction was set, which leaves both positions unchanged.
             this.transform.localPosition = tempPos;
-            Player.transform.position = TempPlayerPos;
+            if (PlayerCarriedFrame != Time.frameCount)
+            {
+                PlayerCarriedFrame = Time.frameCount;
+                Player.transform.position = TempPlayerPos;
+            }
             
             
         }

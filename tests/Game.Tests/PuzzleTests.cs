@@ -176,7 +176,8 @@ public class PuzzleTests
         Assert.Equal(new Vector3(3f, 0f, 0f), sections[0].transform.localPosition);
         Assert.Equal(new Vector3(3f, 0f, 1f), sections[1].transform.localPosition);
         Assert.Equal(new Vector3(0f, 0f, 2f), sections[2].transform.localPosition);
-        Assert.True(npc.transform.position.x > 0f);
+        // The two sections carry the player once a frame: 38 steps of 1/60 s at 1.5 a second.
+        Assert.Equal(0.95f, npc.transform.position.x, 3);
         Assert.Equal(-1, GameManager.FloorMovementGroupID);
     }
 
