@@ -84,9 +84,10 @@ public class NPC_AnimationManager : MonoBehaviour {
 
 		
 		// A state equal to the last one is skipped so a looping clip is not restarted every call;
-		// the last state is still recorded below even when the switch is skipped.
+		// the last state is still recorded below even when the switch is skipped. A new state ends
+		// the idle loop of the last one.
 		if(LastPlayerAnimState!=(int)AnimStateID_){
-			
+			StopAllCoroutines();
 					switch(AnimStateID_){
 			case NPC_PlayerAnimStates.INITAL://Initial
 				if(NPC_Behaviour==NPC_PlayerBehaviourStates.IDLE){PlayRandomIdleAnimation(); Debug.Log("IDLE 11");}
@@ -203,7 +204,7 @@ public class NPC_AnimationManager : MonoBehaviour {
 		if(randNumber<=5){
 			npc_playeranim.Play("stand");
 			// Each idle pick schedules the next one, so once started this loop runs until the
-			// coroutines are stopped or the object is disabled.
+			// state changes or the object is disabled.
 			StartCoroutine(NextPlayerRandomAnimation(3f));
 		}
 		else{

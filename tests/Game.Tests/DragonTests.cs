@@ -72,6 +72,7 @@ public class DragonTests
         GameObject tile = Level.Tile(0f, 0f, 0f);
         NPCCharacterMove dragon = Level.Dragon(clips);
         NPCCharacterMove other = Level.Dragon(clips);
+        ArtOf(other).GetComponent<NPC_AnimationManager>().NPC_Behaviour = NPC_AnimationManager.NPC_PlayerBehaviourStates.IDLE;
         World.Make<MapMakerNew>("MapMaker", m => { m.NpcPlayerPos = new[] { tile.transform.position, new Vector3(20f, -1f, 0f) }; m.NPC_OBJ = new[] { dragon.gameObject, other.gameObject }; });
         Level.Tile(20f, -2f, 0f);
         Zone(dragon, "NPC_FRONTSIDEPLAYERDETECT", new Vector3(0f, 0f, 5f));
@@ -98,6 +99,9 @@ public class DragonTests
         Host.Step();
         Assert.Equal((facing + 180f) % 360f, ArtOf(other).transform.eulerAngles.y, 3);
         Assert.Contains("attack 1", ArtOf(other).Played);
+        // The attack ended the idle loop that the idle dragon began with.
+        World.Run(4.1f);
+        Assert.Equal(new[] { "attack 1", "idle" }, ArtOf(other).Played.GetRange(ArtOf(other).Played.Count - 2, 2));
 
         boxSide.transform.position = dragon.transform.TransformPoint(new Vector3(0f, 0f, 8f));
         Host.Step();
