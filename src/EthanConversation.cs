@@ -299,7 +299,7 @@ public class EthanConversation : MonoBehaviour {
 				TouchToContinue.enabled = false;
 				
 				// Reaching "END" closes the popup and, via PrepareforLastRun, turns the player
-				// back and fires the end event.
+				// back and fires the end event; the player's input comes back 2 s later.
 				if (EthanText[TextIndex] == "END")
 				{
                     ConversationPopUpObj.SetActive(false);
@@ -307,6 +307,8 @@ public class EthanConversation : MonoBehaviour {
                     ChatTextBox.enabled = false;
 
                     StartCoroutine(PrepareforLastRun(0f));
+
+                    StartCoroutine(ActivatePlayerInput(2));
 
                     isShowMessages = false;
 					

@@ -63,6 +63,8 @@ public class StoryTests
         Assert.False(chat.ConversationPopUpObj.activeSelf);
         Assert.True(ended);
         Assert.Equal(facing, player.transform.eulerAngles.y, 3);
+        World.Run(2f);
+        Assert.False(manager.isPlayerInputRestricted);
 
         // The trigger starts the chat only once.
         player.transform.position = new Vector3(0f, 1f, 20f);
