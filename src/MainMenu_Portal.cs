@@ -60,6 +60,9 @@ public class MainMenu_Portal : MonoBehaviour
     // Move to next level portal
     public void NextActionStory()
     {
+        // A portal that has moved the player once does nothing more, so it sets no flag that only
+        // the move would clear.
+        if (isPlayerPortalDone) return;
         GameManager.isInsidePortal = true;
         isTriggered = true;
 

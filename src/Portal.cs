@@ -84,6 +84,9 @@ public class Portal : MonoBehaviour
 
     public void NextActionStory()
     {
+        // A portal that has teleported the player once does nothing more, so it sets no flag that
+        // only its step machine would clear.
+        if (isPlayerPortalDone) return;
         GameManager.isInsidePortal = true;
 
         isTriggered = true;

@@ -232,5 +232,6 @@ public class LevelTests
         EventManager.TriggerEvent("TELEPORT");
         World.Run(0.5f);
         Assert.Same(tiles[3, 0], player.StandingFloor);
+        Assert.False(GameManager.isInsidePortal);
     }
 }

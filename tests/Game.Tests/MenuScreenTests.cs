@@ -135,6 +135,7 @@ public class MenuScreenTests
         character.transform.position = tiles[1, 0].transform.position + Vector3.up;
         Host.Step();
         Assert.False(MainMenu_MoveCharacter.isMenuPlayerInputRestricted);
+        Assert.False(GameManager.isInsidePortal);
     }
 
     [Fact]

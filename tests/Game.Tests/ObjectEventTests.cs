@@ -20,6 +20,15 @@ public class ObjectEventTests
         Host.Step();
         Assert.True(copy == null);
         Assert.False(kept == null);
+
+        // Back in scene 0: its copy there is not kept a second time.
+        SceneManager.LoadScene(0);
+        Host.Step();
+        copy = World.Make<EthanDoNotDestroy>("Ethan");
+        SceneManager.LoadScene(10);
+        Host.Step();
+        Assert.True(copy == null);
+        Assert.True(kept.gameObject.activeSelf);
     }
 
     [Fact]
