@@ -48,11 +48,11 @@ public class CameraOverlay : MonoBehaviour {
                     var distance = Vector3.Distance(quad.position, GetComponent<Camera>().transform.position);
                     // The quad is turned to face the camera so that its scale covers the view.
                     quad.LookAt(GetComponent<Camera>().transform);
-                    // A quad nearer than the near clip plane would be clipped, so it is moved and
-                    // its distance is measured again.
+                    // A quad nearer than the near clip plane would be clipped, so it is moved away from
+                    // the camera (its forward now points at the camera) and its distance is measured again.
                     if (distance < GetComponent<Camera>().nearClipPlane) {
                         var translationVector = 1.1f * GetComponent<Camera>().nearClipPlane * quad.forward;
-                        quad.Translate(translationVector);
+                        quad.Translate(-translationVector, Space.World);
                         distance = Vector3.Distance(quad.position, GetComponent<Camera>().transform.position);
                     }
 

@@ -105,8 +105,8 @@ public class MainMenuCameraTouch : MonoBehaviour
                     EndPos = Input.mousePosition;
 
                     // Speed is release distance in pixels divided by hold time. For example, 300
-                    // px in 0.5 s gives 600.
-                    speed = Vector3.Distance(startPos, EndPos) / endTime;
+                    // px in 0.5 s gives 600; a press that took no time gives no glide.
+                    speed = endTime > 0 ? Vector3.Distance(startPos, EndPos) / endTime : 0;
                     // The glide goes the way the whole press went, not only its last frame.
                     RELATIVE_X_POS = startPos.x - EndPos.x;
                     isMouseReleasedNow = true;

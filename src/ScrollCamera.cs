@@ -36,10 +36,10 @@ public class ScrollCamera : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 // Speed on release is average pixels per second over the whole press; a
-                // zero-length press divides by zero.
+                // press that took no time gives no glide.
                 endTime = Time.time - startTime;
                 EndPos = Input.mousePosition;
-                speed = (Vector3.Distance(startPos, EndPos)) / endTime;
+                speed = endTime > 0 ? (Vector3.Distance(startPos, EndPos)) / endTime : 0;
             }
             // Uses the map's y as the screen-to-world depth for both points, so the drag direction
             // is measured at the map's distance from the camera.

@@ -164,5 +164,11 @@ public class FlightTests
         Host.Step();
         float height = 2f * 10f * Mathf.Tan(30f * Mathf.Deg2Rad);
         World.Near(new Vector3(height * 1080f / 1920f, height, 1f), quad.transform.localScale);
+
+        // A quad nearer than the near plane goes beyond it, straight ahead of the turned camera.
+        cameraObj.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+        quad.transform.localPosition = new Vector3(0f, 0f, 0.1f);
+        Host.Step();
+        World.Near(new Vector3(0f, 0f, 0.43f), quad.transform.localPosition);
     }
 }

@@ -73,6 +73,16 @@ public class MenuScreenTests
             Host.Step();
         }
         Assert.Equal(0f, camera.transform.position.x);
+
+        // A tap whose press and release take no time leaves the camera where it is.
+        Host.Mouse(new Vector3(1000f, 500f, 0f), false);
+        World.Run(0.5f);
+        Host.Mouse(new Vector3(300f, 500f, 0f), true);
+        Host.Step();
+        Host.Mouse(new Vector3(300f, 500f, 0f), false);
+        Host.Step(0f);
+        World.Run(0.5f);
+        Assert.Equal(0f, camera.transform.position.x);
     }
 
     [Fact]
@@ -158,6 +168,17 @@ public class MenuScreenTests
         Host.Mouse(new Vector3(120f, 500f, 0f), true);
         Host.Step();
         Assert.InRange(scroll.transform.localPosition.x - glided, -22f, -19f);
+
+        // A tap whose press and release take no time leaves the map where it is.
+        Host.Mouse(new Vector3(120f, 500f, 0f), false);
+        World.Run(1.5f);
+        Vector3 settled = scroll.transform.localPosition;
+        Host.Mouse(new Vector3(300f, 500f, 0f), true);
+        Host.Step();
+        Host.Mouse(new Vector3(300f, 500f, 0f), false);
+        Host.Step(0f);
+        World.Run(0.5f);
+        Assert.Equal(settled, scroll.transform.localPosition);
     }
 
     [Fact]
