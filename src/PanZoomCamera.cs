@@ -140,6 +140,9 @@ public class PanZoomCamera : MonoBehaviour
 			//Time.time maintains a value of the number of seconds since the game started. 
 			//Its value is changed between frames of your game, hence it is a way to check the progress of time between frames.
 			_timeStartedLerping = Time.time;
+
+			// The rest point that a zoom-only shake offsets from and comes back to.
+			originalPos = CameraObject.GetComponent<Camera>().transform.localPosition;
 			
 			isLerping = true;
 			
@@ -170,6 +173,9 @@ public class PanZoomCamera : MonoBehaviour
 				if(!isZoomOnly){
 					CameraObject.GetComponent<Camera>().transform.position = FinalTempPos;
 				}
+				else if(isCameraShaking){
+					CameraObject.GetComponent<Camera>().transform.localPosition = originalPos;
+				}
 
 
 				// The lerp ends exactly on the target size.
@@ -192,9 +198,9 @@ public class PanZoomCamera : MonoBehaviour
 	
 		if (shakeDuration > 0)
 		{
-			// The shake offsets from the current position each frame rather than from a fixed rest
-			// point.
-			originalPos = CameraObject.GetComponent<Camera>().transform.localPosition;
+			// A pan shake offsets from this frame's lerped position; a zoom-only shake from the rest
+			// point taken when the lerp began.
+			if(!isZoomOnly){originalPos = CameraObject.GetComponent<Camera>().transform.localPosition;}
 			CameraObject.GetComponent<Camera>().transform.localPosition = (originalPos + ((Random.insideUnitSphere * shakeAmount)));
 			shakeDuration -= Time.deltaTime * decreaseFactor;
 		}

@@ -262,5 +262,12 @@ public class LevelFlowTests
         Assert.Equal(new Vector3(10f, 5f, 0f), camera.transform.position);
         Assert.Equal(5f, camera.orthographicSize);
         Assert.Equal(60f, camera.fieldOfView);
+
+        // A shaking zoom shakes round where the camera stood and ends there.
+        pan.ZoomOnlyCamera(4f, 1f, true);
+        World.Run(0.5f);
+        Assert.InRange((camera.transform.position - new Vector3(10f, 5f, 0f)).magnitude, 0.001f, 0.05f);
+        World.Run(0.6f);
+        Assert.Equal(new Vector3(10f, 5f, 0f), camera.transform.position);
     }
 }
