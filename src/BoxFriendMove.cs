@@ -686,7 +686,8 @@ public class BoxFriendMove : MonoBehaviour
     int PushCount = 0;
     /// <summary>
     /// Finds a side where the player stands and checks that the opposite tile is free. A ray of 3
-    /// units from one unit above the object, hitting an "NPC" collider, blocks the push.
+    /// units along the push, whichever way the object faces, from one unit above the object,
+    /// hitting an "NPC" collider, blocks the push.
     /// </summary>
     public bool isFloorAvailableToPush()
     {
@@ -698,7 +699,7 @@ public class BoxFriendMove : MonoBehaviour
             Temp_Floor = isNearFloorAvailable(Vector3.forward);
             if (Temp_Floor != null)
             {
-                if (Physics.Raycast(TempPosValue, transform.TransformDirection(Vector3.forward), out objectHit, 3f))
+                if (Physics.Raycast(TempPosValue, ArrangeDir(Vector3.forward), out objectHit, 3f))
                 {
 
                     if (objectHit.collider.CompareTag("NPC"))
@@ -714,7 +715,7 @@ public class BoxFriendMove : MonoBehaviour
             Temp_Floor = isNearFloorAvailable(Vector3.back);
             if (Temp_Floor != null)
             {
-                if (Physics.Raycast(TempPosValue, transform.TransformDirection(Vector3.back), out objectHit, 3f))
+                if (Physics.Raycast(TempPosValue, ArrangeDir(Vector3.back), out objectHit, 3f))
                 {
 
                     if (objectHit.collider.CompareTag("NPC"))
@@ -732,7 +733,7 @@ public class BoxFriendMove : MonoBehaviour
             if (Temp_Floor != null)
             {
 
-                if (Physics.Raycast(TempPosValue, transform.TransformDirection(Vector3.right), out objectHit, 3f))
+                if (Physics.Raycast(TempPosValue, ArrangeDir(Vector3.right), out objectHit, 3f))
                 {
 
                     if (objectHit.collider.CompareTag("NPC"))
@@ -749,7 +750,7 @@ public class BoxFriendMove : MonoBehaviour
             if (Temp_Floor != null)
             {
 
-                if (Physics.Raycast(TempPosValue, transform.TransformDirection(Vector3.left), out objectHit, 3f))
+                if (Physics.Raycast(TempPosValue, ArrangeDir(Vector3.left), out objectHit, 3f))
                 {
 
                     if (objectHit.collider.CompareTag("NPC"))
@@ -795,6 +796,14 @@ public class BoxFriendMove : MonoBehaviour
         {
             LastPlayerPushDirection = Vector3.right;
             GetNextDestinationObj(Vector3.left);
+        }
+        // A push that starts no step ends there: eligibility, direction and speed reset.
+        if (moving <= 0)
+        {
+            IsEligibleForPlayerPush = false;
+            PushCount = 0;
+            LastPlayerPushDirection = Vector3.zero;
+            NPC_Speed = OriginalNPC_Speed;
         }
     }
 
@@ -872,13 +881,11 @@ public class BoxFriendMove : MonoBehaviour
             }
             else
             {
-                // When idle, the object snaps back above its tile unless a portal is in use.
+                // When idle, the object snaps back to its rest place on its tile (half a unit lower
+                // on a slope, lifted under an overhang) unless a portal is in use.
                 if (standingFloor.transform.position != transform.position && !GameManager.isInsidePortal)
                 {
-                    moveDest = standingFloor.transform.position;
-
-                    moveDest += transform.up;
-                    transform.position = moveDest;
+                    RecalcPlayerPos();
                 }
             }
         }
@@ -971,9 +978,9 @@ public class BoxFriendMove : MonoBehaviour
                     AStarItem it = (AStarItem)open_list[j];
                     if (it.Obj == item.Obj)
                     {
-                        // An item already open keeps its entry, and its G becomes the larger of
-                        // the two costs.
-                        flag = false; it.G = Mathf.Max(it.G, item.G); break;
+                        // An item already open keeps its entry; reached by a cheaper route, it
+                        // takes that route.
+                        flag = false; if (item.G < it.G) { it.G = item.G; it.parent = cur_item; it.dir = item.dir; } break;
                     }
                 }
 

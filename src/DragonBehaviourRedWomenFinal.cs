@@ -90,7 +90,8 @@ public class DragonBehaviourRedWomenFinal : MonoBehaviour {
         // the force toward the destination.
         FireDirection = FirePoint.position-DestinationFireTransform.position;
         FireDirection.Normalize();
-        // AddForce adds to any velocity the ball already has from an earlier throw.
+        // The ball's speed from an earlier throw is cleared, so each throw flies the same.
+        FireBall.GetComponent<Rigidbody>().velocity = Vector3.zero;
         FireBall.GetComponent<Rigidbody>().AddForce(FireDirection * FireBallSpeed*-1);
         DragonAnimator.SetTrigger("isAttack");
     }

@@ -96,15 +96,21 @@ public class LevelRotation : MonoBehaviour
             //Tries to move the cube relative to original mouse position
 
             float cubeAngle = Quaternion.FromToRotation(Vector3.up, Input.mousePosition - CubePosScreen).eulerAngles.z;
+            // A new press starts from its own angle, and a step across 0/360 counts the short way round.
+            if (Input.GetMouseButtonDown(0))
+            {
+                PreviousScreenAngle = cubeAngle;
+            }
+            float angleStep = (cubeAngle - PreviousScreenAngle + 540f) % 360f - 180f;
 
 
             if (RotationDirection == 0)
             {
-                if (cubeAngle - PreviousScreenAngle > 0.5)
+                if (angleStep > 0.5)
                 {
                     toRot = Time.deltaTime * 200;
                 }
-                if (cubeAngle - PreviousScreenAngle < -0.5)
+                if (angleStep < -0.5)
                 {
                     toRot = -Time.deltaTime * 200;
                 }
@@ -112,11 +118,11 @@ public class LevelRotation : MonoBehaviour
 
             if (RotationDirection == 1)
             {
-                if (cubeAngle - PreviousScreenAngle > 0.5)
+                if (angleStep > 0.5)
                 {
                     toRot = -Time.deltaTime * 200;
                 }
-                if (cubeAngle - PreviousScreenAngle < -0.5)
+                if (angleStep < -0.5)
                 {
                     toRot = Time.deltaTime * 200;
                 }

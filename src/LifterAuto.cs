@@ -41,13 +41,13 @@ public class LifterAuto : MonoBehaviour
     void SetDirection()
     {
         Direction = 0;
-        //Set the target pillar position
-        if (transform.localPosition.y == UpLimitPos.y)
+        //Set the target pillar position: from the upper half it goes down, else up
+        if (transform.localPosition.y >= (UpLimitPos.y + DownLimitPos.y) / 2f)
         {
             Direction = 1;
             TargetPos = DownLimitPos;  
         }
-        if (transform.localPosition.y == DownLimitPos.y)
+        else
         {
             Direction = -1;
             TargetPos = UpLimitPos;  

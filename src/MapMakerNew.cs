@@ -99,9 +99,12 @@ public class MapMakerNew : MonoBehaviour
 	
 	public void SwitchBoxFriend(GameObject Obj_,Vector3 Pos_) 
 	{
-		// The old box friend must be non-null here; it is disabled before the reference is
-		// replaced, and passing null leaves no box friend.
-		BoxFriendObj.GetComponent<BoxFriendMove>().enabled = false;
+		// The old box friend, if there is one, is disabled before the reference is replaced, and
+		// passing null leaves no box friend.
+		if(BoxFriendObj != null)
+		{
+			BoxFriendObj.GetComponent<BoxFriendMove>().enabled = false;
+		}
 		
 		BoxFriendObj = Obj_;
 		if(Obj_ != null) 

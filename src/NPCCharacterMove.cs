@@ -407,31 +407,27 @@ public class NPCCharacterMove : MonoBehaviour {
 	/// </summary>
 	public void GetNextDestinationObj() {
 		indexDir = 0;
-		if ((TempGameObject = isNearFloorAvailable (Vector3.forward)) == null) 
-		{ 
-			TempGameObject = isNearFloorAvailable (Vector3.back); indexDir = 1; 
-		}
-		else 
+		if ((TempGameObject = isNearFloorAvailable (Vector3.forward)) != null) 
 		{
 			if (isObjectRotating (TempGameObject)) { Debug.Log("1"); TempGameObject = null; };
 		} 
 		
 		if (TempGameObject == null) 
+		{ 
+			TempGameObject = isNearFloorAvailable (Vector3.back); indexDir = 1; 
+			if ((TempGameObject != null) && isObjectRotating (TempGameObject)) { Debug.Log("2");  TempGameObject = null; };
+		}
+		
+		if (TempGameObject == null) 
 		{
 			TempGameObject = isNearFloorAvailable (Vector3.left); indexDir = 2; 
+			if ((TempGameObject != null) && isObjectRotating (TempGameObject)) { Debug.Log("3"); TempGameObject = null; };
 		}
-		else 
-		{
-			if (isObjectRotating (TempGameObject)) { Debug.Log("2");  TempGameObject = null; };
-		} 
 		
 		if (TempGameObject == null) 
 		{
 			TempGameObject = isNearFloorAvailable (Vector3.right); indexDir = 3; 
-		}
-		else 
-		{
-			if (isObjectRotating (TempGameObject)) { Debug.Log("3"); TempGameObject = null; };
+			if ((TempGameObject != null) && isObjectRotating (TempGameObject)) { TempGameObject = null; }
 		}
 		if (TempGameObject == null) 			
 		{ 
@@ -708,9 +704,8 @@ public class NPCCharacterMove : MonoBehaviour {
 					AStarItem e = (AStarItem)open_set[j];
 					if (e.Obj == each.Obj) {
 						should_continue = false;
-						// An already open tile keeps the larger of the two costs, so it is never
-						// improved.
-						e.G = Mathf.Max (e.G, each.G);
+						// An already open tile reached by a cheaper route takes that route.
+						if (each.G < e.G) { e.G = each.G; e.parent = p; e.dir = each.dir; }
 						break;
 					}
 				}

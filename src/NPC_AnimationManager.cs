@@ -182,6 +182,10 @@ public class NPC_AnimationManager : MonoBehaviour {
 		else{return false;}
 	}
 
+	public bool isDragonMoveAllowed(){
+		return !isDragonMoveInvalid;
+	}
+
 	public void PlayBarkingSound(){
 		this.GetComponent<PlayAudio>().PlaySoundWithDelay(2f,AudioClipCollection.ClipName.MiniDragonBark);
 	}

@@ -69,7 +69,8 @@ public class NPC_Manager : MonoBehaviour {
 
 	public void NPC_MOVE(){		
 		Npc_AnimationManagerScript.SetNPCPlayerAnimationState(NPC_AnimationManager.NPC_PlayerAnimStates.MOVE);
-		this.gameObject.GetComponentInParent<NPCCharacterMove>().enabled = true;
+		// After an attack or death the move is refused, and the character stays still.
+		this.gameObject.GetComponentInParent<NPCCharacterMove>().enabled = Npc_AnimationManagerScript.isDragonMoveAllowed();
 	}
 
 	public void NPC_IDLE(){		

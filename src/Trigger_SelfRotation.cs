@@ -27,13 +27,16 @@ public class Trigger_SelfRotation : MonoBehaviour {
 	void OnTriggerEnter(Collider ColObj)
 	{
 		Debug.Log ("Triggered");
+		// An entry while a turn is still under way leaves that turn and its target alone.
+		if(isTriggered && !isRotationComplete) { return; }
 		isTriggered = true;
 		// Only the magnitude is kept; direction comes from isAntiClockwise, and the completion
 		// check compares it against an angle that only grows.
 		RotationAngle = Mathf.Abs(RotationAngle);
 		if(isMultipleRotationAllowed)
 		{
-			// For repeat rotations the target is rebuilt from the current angles on every trigger.
+			// For repeat rotations the target is rebuilt from the current angles on every trigger
+			// that starts a turn.
 			// Otherwise the TargetRotation set in the inspector is used as it stands.
 			SetFinalValue();
 		}

@@ -83,9 +83,9 @@ public class WallSlider : MonoBehaviour {
 			if(!isRestingBackToPosition)
 			{
 				// On release the direction is chosen once, and the flag stops it being chosen
-				// again each frame. Example: Min 0 and Max 4 give a threshold of 2; at 2 or above
-				// the pillar springs up to Max.
-				if(Mathf.Abs (tempPos.y) >= Mathf.Abs( (MaxLimitPos.y - MinLimitPos.y)/2f ))
+				// again each frame. The threshold is the limits' midpoint: Min 0 and Max 4 give 2,
+				// and at 2 or above the pillar springs up to Max.
+				if(tempPos.y >= (MaxLimitPos.y + MinLimitPos.y)/2f)
 				{
 					Relative_Y = -1f;
 				}

@@ -58,7 +58,7 @@ public class BoxAndStoneTests
 
         Level.Tap(homing.transform.position);
         World.Run(2.2f);
-        Assert.Same(tiles[2, 0], player.StandingFloor);
+        Assert.Equal(tiles[2, 0].transform.position, player.StandingFloor.transform.position);
         events.PlayerBoxPushEvent();
         World.Run(2.1f);
         Assert.Same(tiles[2, 2], moverB.StandingFloor);
@@ -93,6 +93,33 @@ public class BoxAndStoneTests
         events.PlayerBoxPushEvent();
         World.Run(3f);
         Assert.Same(start, blocked.GetComponent<BoxFriendMove>().StandingFloor);
+        Assert.Equal(1f, blocked.GetComponent<BoxFriendMove>().NPC_Speed);
+
+        // A box turned by its last push looks for a dragon along the next push, not the way it faces.
+        World.Fresh();
+        Level.Managers();
+        tiles = Level.Floor("###", "###", "###");
+        player = Level.Player<MoveCharacter>();
+        events = player.PlayerArtObj.AddComponent<PlayerAnimationEventRegister>();
+        blocked = Box(Level.Clips());
+        Level.Map(player, tiles[0, 1].transform.position, Level.MainCamera(new Vector3(1f, 0f, 1f)),
+            m => { m.BoxFriendObj = blocked; m.BoxPlayerPos = tiles[1, 1].transform.position; });
+        var dragon = new GameObject("Dragon") { tag = "NPC" };
+        dragon.AddComponent<BoxCollider>();
+        dragon.transform.position = new Vector3(5f, 2f, 1f);
+        Host.Step();
+        Level.Tap(blocked.transform.position);
+        events.PlayerBoxPushEvent();
+        World.Run(2.1f);
+        Assert.Same(tiles[2, 1], blocked.GetComponent<BoxFriendMove>().StandingFloor);
+        Level.TapTile(tiles[1, 0]);
+        World.Run(2.2f);
+        Level.TapTile(tiles[2, 0]);
+        World.Run(1.2f);
+        Level.Tap(blocked.transform.position);
+        events.PlayerBoxPushEvent();
+        World.Run(2.1f);
+        Assert.Same(tiles[2, 2], blocked.GetComponent<BoxFriendMove>().StandingFloor);
     }
 
     [Fact]
@@ -121,6 +148,11 @@ public class BoxAndStoneTests
 
         Level.Drag(newBox.transform.position, newBox.transform.position + new Vector3(0.2f, 0f, 0f));
         Assert.True((bool)typeof(BoxFriendMove).GetField("isBoxHit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(newBox.GetComponent<BoxFriendMove>()));
+
+        // A level that has no box friend takes the new one in too.
+        map.BoxFriendObj = null;
+        EventManager.TriggerEvent("NEW_BOX");
+        Assert.Same(newBox, map.BoxFriendObj);
     }
 
     static GameObject Stone(Vector3 at)

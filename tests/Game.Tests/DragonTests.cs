@@ -44,7 +44,16 @@ public class DragonTests
         turning.AddComponent<Rotating>();
         GameObject playerTile = Level.Tile(4f, 0f, 2f, "PlayerFloor");
         NPCCharacterMove dragon = Level.Dragon(clips);
-        World.Make<MapMakerNew>("MapMaker", m => { m.NpcPlayerPos = new[] { centre.transform.position }; m.NPC_OBJ = new[] { dragon.gameObject }; });
+        // A turning tile ahead is passed over for the free one behind; a turning tile on the right is not taken.
+        GameObject behind = Level.Tile(10f, 0f, 9f), between = Level.Tile(10f, 0f, 10f), alone = Level.Tile(20f, 0f, 10f);
+        Level.Tile(10f, 0f, 11f).AddComponent<Rotating>();
+        Level.Tile(21f, 0f, 10f).AddComponent<Rotating>();
+        NPCCharacterMove backer = Level.Dragon(clips), stayer = Level.Dragon(clips);
+        World.Make<MapMakerNew>("MapMaker", m =>
+        {
+            m.NpcPlayerPos = new[] { centre.transform.position, between.transform.position, alone.transform.position };
+            m.NPC_OBJ = new[] { dragon.gameObject, backer.gameObject, stayer.gameObject };
+        });
         GameManager.isFloorRotating = true;
         try
         {
@@ -53,6 +62,8 @@ public class DragonTests
             Assert.Equal("NPC_Floor", centre.name);
             World.Run(2.2f);
             Assert.Same(right, dragon.StandingFloor);
+            Assert.Same(behind, backer.StandingFloor);
+            Assert.Same(alone, stayer.StandingFloor);
             Assert.Equal("NPC_Floor", right.name);
             Assert.Equal("Cube", centre.name);
             World.Run(4f);
@@ -92,6 +103,10 @@ public class DragonTests
         player.transform.position = dragon.transform.TransformPoint(new Vector3(0f, 0f, 8f));
         Host.Step();
         Assert.Equal(new[] { "attack 1", "idle" }, art.Played.GetRange(art.Played.Count - 2, 2));
+        Assert.False(dragon.enabled);
+        // Seen again after its attack, the dragon stays still.
+        player.transform.position = dragon.transform.TransformPoint(new Vector3(0f, 0f, 5f));
+        Host.Step();
         Assert.False(dragon.enabled);
 
         float facing = other.transform.eulerAngles.y;

@@ -280,5 +280,16 @@ public class PuzzleTests
         ball.transform.position = Vector3.zero;
         World.Run(0.5f);
         Assert.Equal(180f, turned.transform.eulerAngles.y, 3);
+
+        // Another entry during a turn leaves the turn to end on its own target.
+        ball.transform.position = new Vector3(30f, 0f, 0f);
+        Host.Step();
+        ball.transform.position = Vector3.zero;
+        for (int i = 0; i < 3; i++) Host.Step();
+        var other = new GameObject("Other");
+        other.AddComponent<SphereCollider>();
+        other.AddComponent<Rigidbody>().isKinematic = true;
+        World.Run(0.5f);
+        Assert.Equal(270f, turned.transform.eulerAngles.y, 3);
     }
 }
