@@ -64,7 +64,8 @@ public class FinalLevelColor : MonoBehaviour {
             AmbientValue_ += Time.deltaTime * 0.5f;
             foreach(GameObject a in AllObjects)
             {
-                if(a.GetComponent<MeshRenderer>()!=null)
+                // An object destroyed since Start is passed over.
+                if(a != null && a.GetComponent<MeshRenderer>()!=null)
                 {
                     // Reading .material gives each renderer its own material instance. Every
                     // renderer's shader needs an _AmbientPower property.

@@ -123,9 +123,11 @@ public class IntroSubtitleController : MonoBehaviour
                 break;
 
         }
-        // TextWaitingTimes is indexed by SubtitleIndex. It needs an entry for every index the
-        // chain reaches, not one per line shown.
-        StartCoroutine(Delay(TextWaitingTimes[SubtitleIndex]));
+        // TextWaitingTimes is indexed by SubtitleIndex, and the chain ends after its last entry.
+        if (SubtitleIndex < TextWaitingTimes.Length)
+        {
+            StartCoroutine(Delay(TextWaitingTimes[SubtitleIndex]));
+        }
     }
 
     public void DisableSkipButton()

@@ -84,13 +84,12 @@ public class Portal : MonoBehaviour
 
     public void NextActionStory()
     {
-        // A portal that has teleported the player once does nothing more, so it sets no flag that
-        // only its step machine would clear.
-        if (isPlayerPortalDone) return;
+        // A portal that has teleported the player once, or is doing so now, does nothing more, so
+        // it sets no flag that only its step machine would clear and restarts no step.
+        if (isPlayerPortalDone || isBeignPortalProcess) return;
         GameManager.isInsidePortal = true;
 
         isTriggered = true;
-        // Restarting at step 0 while a delay is pending lets the old coroutine bump Index early.
         Index = 0;
         isBeignPortalProcess = true;
 

@@ -137,11 +137,13 @@ public class RedWomenAnimManager : MonoBehaviour
     public void RedWomenTalkAnimID()
     {
         objAnimator.SetInteger("TalkIndex", TalkID);
+        // A newer talk replaces the pending reset of an earlier one.
+        StopAllCoroutines();
         StartCoroutine(DisableTalkID(0.5f));
     }
 
     /// <summary>
-    /// Overlapping talks each start their own reset, so an earlier one can clear a newer TalkIndex.
+    /// Only the last talk's reset runs, so an earlier one cannot clear a newer TalkIndex.
     /// </summary>
     IEnumerator DisableTalkID(float waitTime)
     {

@@ -31,7 +31,7 @@ public class TextAppearController : MonoBehaviour {
             foreach (var UIObj in UITextObjects)
             {
                 TempColor = UIObj.color;
-                TempColor.a += Speed;
+                TempColor.a = (byte)Mathf.Min(TempColor.a + Speed, 255);
                 // Stops at 250 and snaps to 255, so steps that do not divide 255 still end opaque.
                 // With Speed 1 from 0 that takes 250 frames.
                 if (TempColor.a >= 250)

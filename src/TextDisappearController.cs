@@ -25,15 +25,20 @@ public class TextDisappearController : MonoBehaviour {
 	void Update () {
         if (isDisappearText)
         {
+            // The fade runs on until every text is out, whatever alpha each started from.
+            isDisappearText = false;
             foreach (var UIObj in UITextObjects)
             {
                 TempColor = UIObj.color;
-                TempColor.a -= Speed;
+                TempColor.a = (byte)Mathf.Max(TempColor.a - Speed, 0);
                 // Snaps to 0 at 10 or below. From 255 with Speed 5, that happens after 49 frames.
                 if (TempColor.a <= 10)
                 {
-                    isDisappearText = false;
                     TempColor.a = 0;
+                }
+                else
+                {
+                    isDisappearText = true;
                 }
                 UIObj.color = TempColor;
             }

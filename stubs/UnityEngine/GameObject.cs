@@ -58,7 +58,8 @@ namespace UnityEngine
             return c;
         }
 
-        internal IEnumerable<Component> Live => components.Where(c => !c.destroyed);
+        // A destroyed object asked for its components throws, as in the engine.
+        internal IEnumerable<Component> Live => destroyed ? throw new MissingReferenceException("GameObject '" + name + "' is destroyed") : components.Where(c => !c.destroyed);
 
         public T GetComponent<T>() => Live.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);

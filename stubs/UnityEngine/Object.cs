@@ -128,4 +128,9 @@ namespace UnityEngine
             return value;
         }
     }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }

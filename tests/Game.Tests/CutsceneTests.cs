@@ -174,6 +174,8 @@ public class CutsceneTests
         var fired = new System.Collections.Generic.List<string>();
         EventManager.StartListening("GEM_KEPT", () => fired.Add("GEM_KEPT"));
         EventManager.StartListening("REFRESH", () => fired.Add("REFRESH"));
+        var gone = new GameObject("Gone");
+        gone.AddComponent<MeshRenderer>();
         var painted = new GameObject("Wall");
         MeshRenderer wall = painted.AddComponent<MeshRenderer>();
         var dragonBody = new GameObject("DragonBody");
@@ -210,6 +212,8 @@ public class CutsceneTests
         Assert.Equal(new[] { "GEM_KEPT", "REFRESH" }, fired);
         World.Near(Vector3.zero + new Vector3(0f, 20f, 0f), camera.transform.position);
 
+        // An object destroyed since the start is passed over by the fade.
+        Object.Destroy(gone);
         EventManager.TriggerEvent("COLOUR");
         Assert.Same(newSkin, dragonBody.GetComponent<SkinnedMeshRenderer>().material);
         Host.Step();
