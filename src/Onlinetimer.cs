@@ -36,12 +36,14 @@ public class Onlinetimer : MonoBehaviour {
 	/// caller still holds.
 	/// </summary>
 	public int[] RefreshNISTDate() {
-		CurrentTimeDateValue [0] = System.DateTime.UtcNow.Year;
-		CurrentTimeDateValue [1] = System.DateTime.UtcNow.Month;
-		CurrentTimeDateValue [2] = System.DateTime.UtcNow.Day;
-		CurrentTimeDateValue [3] = System.DateTime.UtcNow.Hour;
-		CurrentTimeDateValue [4] = System.DateTime.UtcNow.Minute;
-		CurrentTimeDateValue [5] = System.DateTime.UtcNow.Second;
+		// One reading of the clock, so the six fields come from the same instant.
+		System.DateTime UtcNow = System.DateTime.UtcNow;
+		CurrentTimeDateValue [0] = UtcNow.Year;
+		CurrentTimeDateValue [1] = UtcNow.Month;
+		CurrentTimeDateValue [2] = UtcNow.Day;
+		CurrentTimeDateValue [3] = UtcNow.Hour;
+		CurrentTimeDateValue [4] = UtcNow.Minute;
+		CurrentTimeDateValue [5] = UtcNow.Second;
 		Debug.Log ("System UTC : " + System.DateTime.UtcNow.Hour);
 		Debug.Log ("System UTC min : " + System.DateTime.UtcNow.Minute);
 		Debug.Log ("System UTC Second : " + System.DateTime.UtcNow.Second);
