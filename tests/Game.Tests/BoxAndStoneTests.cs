@@ -58,7 +58,7 @@ public class BoxAndStoneTests
 
         Level.Tap(homing.transform.position);
         World.Run(2.2f);
-        Assert.Equal(tiles[2, 0].transform.position, player.StandingFloor.transform.position);
+        Assert.Same(tiles[2, 0], player.StandingFloor);
         events.PlayerBoxPushEvent();
         World.Run(2.1f);
         Assert.Same(tiles[2, 2], moverB.StandingFloor);
