@@ -577,7 +577,10 @@ public class BoxFriendMove : MonoBehaviour
     {
         Vector3 floor_value = PlayerFloorValue();
         ChangeZ(CalcMaxZ(floor_value));
+        RestOffset = transform.position - standingFloor.transform.position;
     }
+    // Where the object rests relative to its tile, as the last seating left it.
+    Vector3 RestOffset;
     /// <summary>
     /// Rounds rotation to whole degrees so repeated turns do not drift. It then re-seats the object
     /// above standingFloor, half a unit lower while on a slope.
@@ -797,14 +800,22 @@ public class BoxFriendMove : MonoBehaviour
             LastPlayerPushDirection = Vector3.right;
             GetNextDestinationObj(Vector3.left);
         }
-        // A push that starts no step ends there: eligibility, direction and speed reset.
+        // A push that starts no step ends there.
         if (moving <= 0)
         {
-            IsEligibleForPlayerPush = false;
-            PushCount = 0;
-            LastPlayerPushDirection = Vector3.zero;
-            NPC_Speed = OriginalNPC_Speed;
+            EndPlayerPush();
         }
+    }
+
+    /// <summary>
+    /// Eligibility, direction and speed reset for the next push.
+    /// </summary>
+    void EndPlayerPush()
+    {
+        IsEligibleForPlayerPush = false;
+        PushCount = 0;
+        LastPlayerPushDirection = Vector3.zero;
+        NPC_Speed = OriginalNPC_Speed;
     }
 
 
@@ -850,18 +861,15 @@ public class BoxFriendMove : MonoBehaviour
                             this.transform.GetChild(i).name = "Child" + i;
                         }
                     }
-                    // The chain continues while pushes remain and the goal is not reached.
-                    // When no further step starts, eligibility, direction and speed reset for the
-                    // next push.
+                    // The chain continues while pushes remain and the goal is not reached;
+                    // otherwise the push ends here.
                     if (PushCount > 0 && !isDestinationObjectReached)
                     {
                         PlayerPushBoxFriend();
                     }
-                    if (moving <= 0) {
-                        IsEligibleForPlayerPush = false;
-                        PushCount = 0;
-                        LastPlayerPushDirection = Vector3.zero;
-                        NPC_Speed = OriginalNPC_Speed;
+                    else
+                    {
+                        EndPlayerPush();
                     }
 
                 }
@@ -881,9 +889,9 @@ public class BoxFriendMove : MonoBehaviour
             }
             else
             {
-                // When idle, the object snaps back to its rest place on its tile (half a unit lower
-                // on a slope, lifted under an overhang) unless a portal is in use.
-                if (standingFloor.transform.position != transform.position && !GameManager.isInsidePortal)
+                // When idle and moved off its rest place on its tile (half a unit lower on a slope,
+                // lifted under an overhang), the object is seated again unless a portal is in use.
+                if (transform.position - standingFloor.transform.position != RestOffset && !GameManager.isInsidePortal)
                 {
                     RecalcPlayerPos();
                 }
