@@ -51,10 +51,10 @@ public class LevelRotation : MonoBehaviour
         bool fIsItRoll, fIsMyFloorRoll;
 
         //Build a reference to the player
-        GameObject player = GameObject.Find("Player") as GameObject;
+        GameObject player = GameObject.Find("Player");
 
         //Build a reference to the Moving script on the player
-        MoveCharacter playerMove = (MoveCharacter)player.GetComponent("MoveCharacter") as MoveCharacter;
+        MoveCharacter playerMove = (MoveCharacter)player.GetComponent("MoveCharacter");
 
         // condition manager because I want the player rotation and the floor to be silence depending on the situation
         fIsItRoll = (playerMove.StandingFloor.GetComponent("Rotating") != null);

@@ -59,7 +59,7 @@ public class MapMakerNew : MonoBehaviour
 				if(MagicalPortalOutsideManager.MagicalPortalOutRef!=null)
 				{
                     
-				(MagicalPortalOutsideManager.MagicalPortalOutRef.transform).gameObject.SetActive(false);
+				MagicalPortalOutsideManager.MagicalPortalOutRef.gameObject.SetActive(false);
 				}
 			}
 			

@@ -371,7 +371,7 @@ public class RootRotating : MonoBehaviour
 					
 						
 					//Puts it for the level scripts
-					if (gameObject.transform.gameObject.CompareTag ("ROT_LIVER")) {
+					if (gameObject.CompareTag ("ROT_LIVER")) {
 						// Only tagged roots publish the step for the level scripts.
 						SetRotationAngle (angle);
 					}
