@@ -98,8 +98,7 @@ public class InputManager : MonoBehaviour
         RaycastHit raycastHit;
         if (Physics.Raycast(screenPointToRay, out raycastHit))
         {
-            GameObject result = raycastHit.transform.gameObject;
-            return result;
+            return raycastHit.transform.gameObject;
         }
 
         return null;

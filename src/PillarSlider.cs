@@ -291,7 +291,6 @@ public class PillarSlider : MonoBehaviour
             }
             else
             {
-                Vector3 Temp = tempPos;
                 // Without snapping the pillar stops on the nearest whole unit; both branches below
                 // end identically, stopping it at once.
                 float X = Mathf.RoundToInt(GetTempPosValue());
