@@ -196,20 +196,20 @@ public class GameManager : MonoBehaviour
     public void AddCurrentLevelAsFinishedLevel()
     {
         string CurrentLevelName = SceneManager.GetActiveScene().name;
-        string[] UniqueLevelPlayed = SaveManager.SaveManagerRef.UniqueFinishedLevelsSTR;
-        for (int i = 0; i < UniqueLevelPlayed.Length; i++)
+        string[] UniqueLevelFinished = SaveManager.SaveManagerRef.UniqueFinishedLevelsSTR;
+        for (int i = 0; i < UniqueLevelFinished.Length; i++)
         {
-            if (UniqueLevelPlayed[i] != null)
+            if (UniqueLevelFinished[i] != null)
             {
-                print(UniqueLevelPlayed[i] + ",");
-                if (string.Equals(UniqueLevelPlayed[i], string.Empty))
+                print(UniqueLevelFinished[i] + ",");
+                if (string.Equals(UniqueLevelFinished[i], string.Empty))
                 {
                     if (GameAnalyticsScript.FlurryAgent != null)
                     {
                         GameAnalyticsScript.FlurryAgent.service.LogEvent(CurrentLevelName + "_UNIQUE_FINISHED");
                     }
-                    UniqueLevelPlayed[i] = CurrentLevelName;
-                    SaveManager.SaveManagerRef.SetUniqueFinshedLevelArray(UniqueLevelPlayed);
+                    UniqueLevelFinished[i] = CurrentLevelName;
+                    SaveManager.SaveManagerRef.SetUniqueFinshedLevelArray(UniqueLevelFinished);
                     break;
                 }
             }

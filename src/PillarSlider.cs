@@ -293,11 +293,11 @@ public class PillarSlider : MonoBehaviour
             {
                 // Without snapping the pillar stops on the nearest whole unit; both branches below
                 // end identically, stopping it at once.
-                float X = Mathf.RoundToInt(GetTempPosValue());
+                float RoundedValue = Mathf.RoundToInt(GetTempPosValue());
 
-                SetTargetPosValue(X);
+                SetTargetPosValue(RoundedValue);
 
-                if (Mathf.Abs(GetTempPosValue()) >= Mathf.Abs(X))
+                if (Mathf.Abs(GetTempPosValue()) >= Mathf.Abs(RoundedValue))
                 {
                     SetTempPosValue(GetTargetPosValue());
                     isDestinationReached = true;

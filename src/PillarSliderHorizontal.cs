@@ -131,20 +131,20 @@ public class PillarSliderHorizontal : MonoBehaviour
             }
             else
             {
-                Vector3 X = tempPos;
+                Vector3 RoundedPos = tempPos;
                 // Rounds to the nearest whole x; if x is already further from zero than the
                 // rounded value it moves in the positive direction, otherwise the negative.
-                X.x = Mathf.RoundToInt(tempPos.x);
+                RoundedPos.x = Mathf.RoundToInt(tempPos.x);
 
-                if (Mathf.Abs(tempPos.x) >= Mathf.Abs(X.x)) 
+                if (Mathf.Abs(tempPos.x) >= Mathf.Abs(RoundedPos.x)) 
                 {
                     Relative_X = -1;
-                    TargetPos = X;
+                    TargetPos = RoundedPos;
                 }
                 else
                 {
                     Relative_X = 1;
-                    TargetPos = X;
+                    TargetPos = RoundedPos;
                 } 
             }
 
