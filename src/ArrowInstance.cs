@@ -36,7 +36,7 @@ public class ArrowInstance : MonoBehaviour
     {
         // The spawned arrow copies the anchor's position and rotation at the moment the event
         // fires.
-        GameObject FT = Instantiate(ARROW_OBJECT, ASSEMBLYOBJ.transform.position, ASSEMBLYOBJ.transform.rotation);
+        Instantiate(ARROW_OBJECT, ASSEMBLYOBJ.transform.position, ASSEMBLYOBJ.transform.rotation);
     }
 
     void Start()

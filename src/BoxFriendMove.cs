@@ -184,8 +184,7 @@ public class BoxFriendMove : MonoBehaviour
 
     private bool isObjectRotating(GameObject Object_)
     {
-        bool Temp_ = Object_.GetComponent<Rotating>() != null;
-        if (Temp_)
+        if (Object_.GetComponent<Rotating>() != null)
             return Object_.GetComponent<Rotating>().isRotatingCheck();
         return false;
     }

@@ -8,12 +8,10 @@ using UnityEngine;
 public class FollowBoxFriendCube : MonoBehaviour
 {
     public GameObject FollowingObj;
-    Vector3 TempPos;
 
 	// Update is called once per frame
 	void Update ()
     {
-        TempPos = FollowingObj.transform.position;
-        this.transform.position = TempPos;
+        this.transform.position = FollowingObj.transform.position;
 	}
 }

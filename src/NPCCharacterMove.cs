@@ -480,10 +480,10 @@ public class NPCCharacterMove : MonoBehaviour {
     private void SetNPCPlayerAnimationState(PlayerAnimStates AnimStateID_) 
 	{
 		if (LastPlayerAnimState != (int)AnimStateID_)
-			switch (((int)AnimStateID_))
+			switch (AnimStateID_)
 			{
-				case (int)PlayerAnimStates.Idle: { LastPlayerAnimState = (int)PlayerAnimStates.Idle; break; }
-				case (int)PlayerAnimStates.Walk: { LastPlayerAnimState = (int)PlayerAnimStates.Walk; break; }
+				case PlayerAnimStates.Idle: { LastPlayerAnimState = (int)PlayerAnimStates.Idle; break; }
+				case PlayerAnimStates.Walk: { LastPlayerAnimState = (int)PlayerAnimStates.Walk; break; }
 				default : break;
 			}
 	}

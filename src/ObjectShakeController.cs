@@ -21,7 +21,7 @@ public class ObjectShakeController : MonoBehaviour
 	private  bool isShakingStart = false;
 
 	void Awake(){
-		if (ObjTransform == null){ ObjTransform = GetComponent(typeof(Transform)) as Transform;	} 
+		if (ObjTransform == null){ ObjTransform = transform;	} 
 		ObjectShakeRef=this;
 		TempListener = new UnityEngine.Events.UnityAction (NextActionStory);
 	}
