@@ -29,10 +29,10 @@ public class ArrowInstance : MonoBehaviour
     public void NextActionStory()
     {
         Debug.Log("Rotater instance called");
-        CreateRotaterInstance();
+        CreateArrowInstance();
     }
 
-    void CreateRotaterInstance()
+    void CreateArrowInstance()
     {
         // The spawned arrow copies the anchor's position and rotation at the moment the event
         // fires.

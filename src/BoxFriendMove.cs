@@ -275,12 +275,12 @@ public class BoxFriendMove : MonoBehaviour
     {
         Vector3 slope_normal = SlopeNormal(slope);
         Vector3 up = transform.up;
-        float _dot = Vector3.Dot(slope_normal, up);
-        if (_dot > 0.125f){
+        float up_dot = Vector3.Dot(slope_normal, up);
+        if (up_dot > 0.125f){
             Debug.Log("SlopeType.slope :" + SlopeType.slope);
             return SlopeType.slope;
             }
-        else if (_dot < -0.125f){
+        else if (up_dot < -0.125f){
             Debug.Log("SlopeType.floor :" + SlopeType.floor);            
             return SlopeType.floor;
             }
@@ -295,18 +295,18 @@ public class BoxFriendMove : MonoBehaviour
     {
         Vector3 slope_normal = SlopeNormal(slope);
         Vector3 up = transform.up;
-        float _dot = Vector3.Dot(slope_normal, up);
-        float dot2 = Vector3.Dot(slope_normal, move_dir);
-        if (_dot > 0.125f)
+        float up_dot = Vector3.Dot(slope_normal, up);
+        float dir_dot = Vector3.Dot(slope_normal, move_dir);
+        if (up_dot > 0.125f)
         {
-            if (dot2 > 0.125f) return SlopeType.slope_down;
-            else if (dot2 < -0.125f) return SlopeType.slope_up;
+            if (dir_dot > 0.125f) return SlopeType.slope_down;
+            else if (dir_dot < -0.125f) return SlopeType.slope_up;
             else return SlopeType.half;
         }
-        else if (_dot < -0.125f)
+        else if (up_dot < -0.125f)
         {
-            if (dot2 > 0.125f) return SlopeType.floor_up;
-            else if (dot2 < -0.125f) return SlopeType.floor_down;
+            if (dir_dot > 0.125f) return SlopeType.floor_up;
+            else if (dir_dot < -0.125f) return SlopeType.floor_down;
             else return SlopeType.half;
         }
         return SlopeType.half;
@@ -354,36 +354,35 @@ public class BoxFriendMove : MonoBehaviour
                 }
             }
             GameObject dest_floor;
-            Vector3 _floor;
-            _floor = Vector3.zero;
+            Vector3 dest_floor_value = Vector3.zero;
             while ((dest_floor = FindFloorWithFloorValue(search_value, true)))
             {
-                _floor = FloorFunc(dest_floor.transform.position);
+                dest_floor_value = FloorFunc(dest_floor.transform.position);
                 // A higher tile ahead blocks the step unless it is an 'S' tile sloping down toward
                 // us. If it blocks, the search looks further down the same column.
-                if (_floor.z > current_floor_value.z &&
+                if (dest_floor_value.z > current_floor_value.z &&
                     search_value.x + search_value.y > current_floor_value.x + current_floor_value.y
                 )
                 {
                     if (dest_floor.name[0] != 'S' || (GetSlopeType(dest_floor, dir_for_move) != SlopeType.floor_down))
                     {
-                        search_value.z = _floor.z; continue;
+                        search_value.z = dest_floor_value.z; continue;
                     }
                 }
-                else if (_floor.z < current_floor_value.z &&
+                else if (dest_floor_value.z < current_floor_value.z &&
                     search_value.x + search_value.y < current_floor_value.x + current_floor_value.y
                 )
                 {
                     if (obj.name[0] != 'S' || (GetSlopeType(obj, dir_for_move) != SlopeType.floor_up))
                     {
-                        search_value.z = _floor.z; continue;
+                        search_value.z = dest_floor_value.z; continue;
                     }
                 }
                 break;
             }
             if (dest_floor)
             {
-                res_floors[i] = new AStarItem(dest_floor, _floor, 0, 0, dir_for_move);
+                res_floors[i] = new AStarItem(dest_floor, dest_floor_value, 0, 0, dir_for_move);
                 continue;
             }
             // With nothing in the direct column, this retries one step up and forward. It only
@@ -391,19 +390,19 @@ public class BoxFriendMove : MonoBehaviour
             search_value.x++; search_value.y++; search_value.z = 1024f;
             while ((dest_floor = FindFloorWithFloorValue(search_value, true)))
             {
-                _floor = FloorFunc(dest_floor.transform.position);
+                dest_floor_value = FloorFunc(dest_floor.transform.position);
                 if (dest_floor.name[0] == 'S' && GetSlopeType(dest_floor, dir_for_move) == SlopeType.slope_up)
                 {
                     break;
                 }
                 else
                 {
-                    search_value.z = _floor.z;
+                    search_value.z = dest_floor_value.z;
                 }
             }
             if (dest_floor)
             {
-                res_floors[i] = new AStarItem(dest_floor, _floor, 0, 0, dir_for_move);
+                res_floors[i] = new AStarItem(dest_floor, dest_floor_value, 0, 0, dir_for_move);
             }
         }
         return res_floors;
@@ -511,26 +510,26 @@ public class BoxFriendMove : MonoBehaviour
             }
         }
         GameObject dest_floor;
-        Vector3 _floor = Vector3.zero;
+        Vector3 dest_floor_value = Vector3.zero;
         while ((dest_floor = FindFloorWithFloorValue(search_value, true)))
         {
-            _floor = FloorFunc(dest_floor.transform.position);
-            if (_floor.z > current_floor_value.z &&
+            dest_floor_value = FloorFunc(dest_floor.transform.position);
+            if (dest_floor_value.z > current_floor_value.z &&
                 search_value.x + search_value.y > current_floor_value.x + current_floor_value.y
             )
             {
                 if (dest_floor.name[0] != 'S' || (GetSlopeType(dest_floor, dir_for_move) != SlopeType.floor_down))
                 {
-                    search_value.z = _floor.z; continue;
+                    search_value.z = dest_floor_value.z; continue;
                 }
             }
-            else if (_floor.z < current_floor_value.z &&
+            else if (dest_floor_value.z < current_floor_value.z &&
                 search_value.x + search_value.y < current_floor_value.x + current_floor_value.y
             )
             {
                 if (standingFloor.name[0] != 'S' || (GetSlopeType(standingFloor, dir_for_move) != SlopeType.floor_up))
                 {
-                    search_value.z = _floor.z; continue;
+                    search_value.z = dest_floor_value.z; continue;
                 }
             }
             MoveTo(dest_floor, dir_for_move);
@@ -539,11 +538,11 @@ public class BoxFriendMove : MonoBehaviour
         search_value.x++; search_value.y++; search_value.z = 1024f;
         while ((dest_floor = FindFloorWithFloorValue(search_value, true)))
         {
-            _floor = FloorFunc(dest_floor.transform.position);
+            dest_floor_value = FloorFunc(dest_floor.transform.position);
             if (dest_floor.name[0] == 'S' && GetSlopeType(dest_floor, dir_for_move) == SlopeType.slope_up)
             { break; }
             else
-            { search_value.z = _floor.z; }
+            { search_value.z = dest_floor_value.z; }
         }
         if (dest_floor)
         {
@@ -969,13 +968,13 @@ public class BoxFriendMove : MonoBehaviour
                 // Null entries are directions with no reachable tile.
                 if (nears[i] == null) continue;
                 AStarItem item = nears[i];
-                bool flag = true;
+                bool should_continue = true;
                 foreach (AStarItem it in close_list)
                 {
                     if (it.Obj == item.Obj)
-                    { flag = false; break; }
+                    { should_continue = false; break; }
                 }
-                if (!flag) continue;
+                if (!should_continue) continue;
                 item.G = cur_item.G + 1;
                 item.H = (int)(Mathf.Abs(destination.x - item.FloorValue.x) +
                     Mathf.Abs(destination.y - item.FloorValue.y));
@@ -987,11 +986,11 @@ public class BoxFriendMove : MonoBehaviour
                     {
                         // An item already open keeps its entry; reached by a cheaper route, it
                         // takes that route.
-                        flag = false; if (item.G < it.G) { it.G = item.G; it.parent = cur_item; it.dir = item.dir; } break;
+                        should_continue = false; if (item.G < it.G) { it.G = item.G; it.parent = cur_item; it.dir = item.dir; } break;
                     }
                 }
 
-                if (!flag) continue;
+                if (!should_continue) continue;
 
                 open_list.Add(item);
             }

@@ -13,12 +13,12 @@ public class MagicalPortalInManager : MonoBehaviour {
     public GameObject VerticalRaysObj;
     public GameObject EffectHiddingPlayerObj;
 
-    public static MagicalPortalInManager MagiclaPortalInRef;
+    public static MagicalPortalInManager MagicalPortalInRef;
     UnityAction TempListener1;
 
     void Awake()
     {
-        MagiclaPortalInRef = this;
+        MagicalPortalInRef = this;
 
         TempListener1 = new UnityAction(PlayerDisableAction);
     }

@@ -221,9 +221,9 @@ public class MoveCharacter : NPCCharacterMove
             }
         }
         // The magic portal at a level's end stands on its tile: arriving there begins its cutscene.
-        if (MagicalPortalInManager.MagiclaPortalInRef != null && MagicalPortalInManager.MagiclaPortalInRef.transform.position == StandingFloor.transform.position)
+        if (MagicalPortalInManager.MagicalPortalInRef != null && MagicalPortalInManager.MagicalPortalInRef.transform.position == StandingFloor.transform.position)
         {
-            MagicalPortalInManager.MagiclaPortalInRef.BeginMagicalPortalEnd();
+            MagicalPortalInManager.MagicalPortalInRef.BeginMagicalPortalEnd();
         }
         // The gem on its key pillar is collected by arriving on the pillar's tile once it is available.
         if (GemCollectionManager.GemCollectionRef != null && GemCollectionManager.GemCollectionRef.isGemAvailable && GemCollectionManager.GemCollectionRef.transform.position == StandingFloor.transform.position)

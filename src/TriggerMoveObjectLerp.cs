@@ -31,7 +31,7 @@ public class TriggerMoveObjectLerp : MonoBehaviour
 
 	public GameObject ObjectShakeObj;
 
-	private UnityEngine.Events.UnityAction RotationLister;
+	private UnityEngine.Events.UnityAction LerpStartListener;
 
 	public string LerpOverEventName;
 
@@ -40,7 +40,7 @@ public class TriggerMoveObjectLerp : MonoBehaviour
 
 	void Awake()
     {
-        RotationLister = new UnityEngine.Events.UnityAction(GeneralEventTrigger);
+        LerpStartListener = new UnityEngine.Events.UnityAction(GeneralEventTrigger);
 	}
 	void Start ()
 	{
@@ -49,12 +49,12 @@ public class TriggerMoveObjectLerp : MonoBehaviour
 
 	void OnEnable()
     {
-        EventManager.StartListening(EventNameToListen,RotationLister);
+        EventManager.StartListening(EventNameToListen,LerpStartListener);
     }
 
     void OnDisable()
     {
-        EventManager.StopListening(EventNameToListen,RotationLister);
+        EventManager.StopListening(EventNameToListen,LerpStartListener);
     }
 	
 	void OnTriggerEnter(Collider ColObj)
