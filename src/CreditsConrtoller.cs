@@ -37,7 +37,7 @@ public class CreditsConrtoller : MonoBehaviour
                 TempColor = TempText.color;
                 // Alpha is a byte, so +1 per frame gives 255 frames for a full fade-in; the 255
                 // check stops at the top value.
-                TempColor.a += (byte)(1);
+                TempColor.a += 1;
                 if (TempColor.a >= 255)
                 {
                     TempColor.a = 255;
@@ -53,7 +53,7 @@ public class CreditsConrtoller : MonoBehaviour
                 TempColor = TempText.color;
                 // Steps of 5 would wrap below zero, so the loop clamps to 0 once alpha is at or
                 // below 10.
-                TempColor.a -= (byte)(5);
+                TempColor.a -= 5;
                 if (TempColor.a <= 10)
                 {
                     isDisAppearText = false;

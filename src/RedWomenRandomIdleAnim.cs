@@ -13,8 +13,7 @@ public class RedWomenRandomIdleAnim : StateMachineBehaviour {
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		//Random Idle Gen
-		int temp = Random.Range(0, 2);
 		// Random.Range with ints excludes the upper bound, so IdleIndex is always 0 or 1.
-		animator.SetInteger("IdleIndex", temp);
+		animator.SetInteger("IdleIndex", Random.Range(0, 2));
 	}
 }

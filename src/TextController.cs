@@ -16,7 +16,7 @@ public class TextController : MonoBehaviour {
     void Start () 
 	{
         // Starts fully transparent so the first ShowText fades in from nothing.
-        TempColor2 = (Color32)GetComponent<UnityEngine.UI.Text>().color;
+        TempColor2 = GetComponent<UnityEngine.UI.Text>().color;
         TempColor2.a = 0;
         GetComponent<UnityEngine.UI.Text>().color = TempColor2; 
 	}
