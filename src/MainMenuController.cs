@@ -157,7 +157,7 @@ public class MainMenuController : MonoBehaviour
                                             if (EnergyIAP.EnergyIAPref != null)
                                             {
                                                 EnergyIAP.EnergyIAPref.ShowEnergyFreePopup();
-                                                SaveManager.SaveManagerRef.RefillEnergyBar(1997997997);
+                                                SaveManager.SaveManagerRef.RefillEnergyBar(SaveManager.EnergyFull);
                                             }
                                         }
                                         else

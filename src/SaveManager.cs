@@ -10,7 +10,7 @@ public class SaveManager : MonoBehaviour
     public static SaveManager SaveManagerRef = null;
 
     // The energy cap that EnergyManager shows as Full.
-    private const int EnergyFull = 1997997997;
+    public const int EnergyFull = 1997997997;
     // One slot for each scene in the build; free slots hold an empty string.
     private const int UniqueLevelSlots = 40;
     private const char SlotSeparator = '|';
