@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Sets fog, mountain and camera background colors once at start from ThemeId. The class name
-/// differs from the file name, and Unity needs them to match for this script to be added as a
-/// component.
+/// Sets fog, mountain and camera background colors once at start from ThemeId.
 /// </summary>
 public class BackgroundFogManager : MonoBehaviour
 {

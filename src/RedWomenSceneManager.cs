@@ -13,8 +13,8 @@ public class RedWomenSceneManager : MonoBehaviour {
 	private UnityAction TempListener;
 	public string EventNameToStartChat;
 
-	private UnityAction TempListenerDisapper;
-	private UnityAction TempListeneraDisapperStart;
+	private UnityAction TempListenerDisappear;
+	private UnityAction TempListenerDisappearStart;
 
 	private UnityAction TempListenerAppear;
 	public string EventNameToAppear;
@@ -207,8 +207,8 @@ public class RedWomenSceneManager : MonoBehaviour {
 		// Delegates are created once so the same instances can be passed to StopListening in
 		// OnDisable.
 		TempListener = new UnityAction (NextActionStory);
-		TempListenerDisapper = new UnityAction (DisappearRedWomen);
-		TempListeneraDisapperStart = new UnityAction (DisappearAnimStart);
+		TempListenerDisappear = new UnityAction (DisappearRedWomen);
+		TempListenerDisappearStart = new UnityAction (DisappearAnimStart);
 		TempListenerAppear = new UnityAction (AppearRedWomen);
 		TempListenerHit = new UnityAction (RedWomenHurt);
 	}
@@ -238,8 +238,8 @@ public class RedWomenSceneManager : MonoBehaviour {
 	{
 		//Listener Registered, event called next action
 		EventManager.StartListening (EventNameToStartChat, TempListener);
-		EventManager.StartListening ("RED_DISAPPEARED", TempListenerDisapper);
-		EventManager.StartListening ("RED_DISAPPEAR_ANIMSTART", TempListeneraDisapperStart);
+		EventManager.StartListening ("RED_DISAPPEARED", TempListenerDisappear);
+		EventManager.StartListening ("RED_DISAPPEAR_ANIMSTART", TempListenerDisappearStart);
 		EventManager.StartListening (EventNameToAppear, TempListenerAppear);
 		EventManager.StartListening (EventNameToHit, TempListenerHit);
 	}
@@ -247,8 +247,8 @@ public class RedWomenSceneManager : MonoBehaviour {
 	void OnDisable()
 	{
 		EventManager.StopListening(EventNameToStartChat, TempListener);
-		EventManager.StopListening ("RED_DISAPPEARED", TempListenerDisapper);
-		EventManager.StopListening ("RED_DISAPPEAR_ANIMSTART", TempListeneraDisapperStart);
+		EventManager.StopListening ("RED_DISAPPEARED", TempListenerDisappear);
+		EventManager.StopListening ("RED_DISAPPEAR_ANIMSTART", TempListenerDisappearStart);
 		EventManager.StopListening (EventNameToAppear, TempListenerAppear);
 		EventManager.StopListening(EventNameToHit, TempListenerHit);
 	}
