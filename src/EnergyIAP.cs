@@ -102,14 +102,12 @@ public class EnergyIAP : MonoBehaviour
         // expression 0. EthanImageExpressions needs at least two sprites.
         if (SaveManager.SaveManagerRef.EnergyCount <= 0)
         {
-            string tempText = LocalizationService.LocalizationRef.GetTextByKeyWithLocalize("ETHAN_TIRED", SaveManager.SaveManagerRef.GetLanguage());
-            TopTextContent.GetComponent<Text>().text = tempText;
+            TopTextContent.GetComponent<Text>().text = LocalizationService.LocalizationRef.GetTextByKeyWithLocalize("ETHAN_TIRED", SaveManager.SaveManagerRef.GetLanguage());
             EthanImage.sprite = EthanImageExpressions[1];
         }
         else
         {
-            string tempText = LocalizationService.LocalizationRef.GetTextByKeyWithLocalize("ENERGY_STORE", SaveManager.SaveManagerRef.GetLanguage());
-            TopTextContent.GetComponent<Text>().text = tempText;
+            TopTextContent.GetComponent<Text>().text = LocalizationService.LocalizationRef.GetTextByKeyWithLocalize("ENERGY_STORE", SaveManager.SaveManagerRef.GetLanguage());
             EthanImage.sprite = EthanImageExpressions[0];
         }
     }

@@ -15,7 +15,7 @@ public class LevelSelectionManager : MonoBehaviour {
         //If scene fader not spawned, Instantiate one
         if (GameObject.FindGameObjectWithTag("SceneFader") == null)
         {
-            GameObject go = (GameObject)Instantiate(SSFPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+            Instantiate(SSFPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
         }
 	}
 	
