@@ -9,7 +9,7 @@ public class EnergyManager : MonoBehaviour
 {
     /// <summary>
     /// Energy refills one unit per 1800 seconds, measured from a start time saved in SaveManager.
-    /// The code treats 1997997997 as the cap and shows it as Full.
+    /// The cap is SaveManager.EnergyFull, shown as Full.
     /// </summary>
     public static EnergyManager EnergyManagerRef;
 
@@ -57,7 +57,7 @@ public class EnergyManager : MonoBehaviour
             Array.Copy(BackgroundTimerManager.BackgroundRef.GetNewTime(), GlobalTime, GlobalTime.Length);
             // At the cap no countdown runs. The current time is saved as the start point, so
             // refill is measured from now once energy drops.
-            if (EnergyCount >= 1997997997)
+            if (EnergyCount >= SaveManager.EnergyFull)
             {
                 countdownTime = 0;
                 UpdateCurrentTime();
@@ -69,7 +69,7 @@ public class EnergyManager : MonoBehaviour
 
             // Below the cap, time elapsed since the saved start point is turned into energy before
             // the timer is shown.
-            if (EnergyCount < 1997997997)
+            if (EnergyCount < SaveManager.EnergyFull)
             {
                 SetTimerText("--:--");
                 SetTimerStatus();
@@ -124,7 +124,7 @@ public class EnergyManager : MonoBehaviour
                 // One unit per finished countdown. Below the cap a new 30-minute timer starts and
                 // its start point is saved.
                 IncrementEnergyCount();
-                if (EnergyCount >= 1997997997)
+                if (EnergyCount >= SaveManager.EnergyFull)
                 {
                     SetTimerText("Full");
                 }
@@ -184,9 +184,9 @@ public class EnergyManager : MonoBehaviour
         EnergyCount += Value_;
         // Clamped at the cap, which also hides the rewarded-video icon. Value_ may be 0 when less
         // than 30 minutes passed.
-        if (EnergyCount >= 1997997997)
+        if (EnergyCount >= SaveManager.EnergyFull)
         {
-            EnergyCount = 1997997997;
+            EnergyCount = SaveManager.EnergyFull;
             EnergyRewardeVideoIcon.SetActive(false);
         }
         SaveManager.SaveManagerRef.EnergyCount = EnergyCount;
@@ -241,12 +241,12 @@ public class EnergyManager : MonoBehaviour
     private void SetTimerStatus()
     {
         UpdateTimeDifference();
-        if (EnergyCount < 1997997997)
+        if (EnergyCount < SaveManager.EnergyFull)
         {
             // A gap of a day or more fills to the cap directly.
             if (TimeDifference.Days > 0)
             {
-                EnergyCount = 1997997997;
+                EnergyCount = SaveManager.EnergyFull;
                 SaveManager.SaveManagerRef.EnergyCount = EnergyCount;
                 UpdateEnergyUI();
                 SetTimerText("Full");
@@ -262,7 +262,7 @@ public class EnergyManager : MonoBehaviour
                 IncrementEnergyCount(TotalEnergyToGive);
                 int TotalAdditinalSeconds = ChangeAllInSeconds % 1800;
                 Debug.Log("TotalAdditionalSeconds : " + TotalAdditinalSeconds);
-                if (EnergyCount < 1997997997)
+                if (EnergyCount < SaveManager.EnergyFull)
                 {
                     // Carried seconds shorten the next timer. With none, a fresh 30-minute timer
                     // starts after 0.1 s. A negative gap of -100 s gives 0 energy and a -100
