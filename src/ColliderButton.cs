@@ -5,7 +5,7 @@ public class ColliderButton : MonoBehaviour
     {
         // FindObjectsOfType returns only active objects, so inactive ones keep their colliders.
         // Tagged objects are left alone.
-        GameObject[] gos = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        GameObject[] gos = FindObjectsOfType<GameObject>();
         foreach (GameObject go in gos)
         {
             if (go.tag == "Untagged")

@@ -15,7 +15,7 @@ public class EditModeGridSnapOperations : MonoBehaviour {
 
 
 		//ROBUST FIND ALL GAMEOBJECTS
-		GameObject[] gameObjects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject[] gameObjects = FindObjectsOfType<GameObject>();
 		
 		for (int i=0; i<gameObjects.Length; i++)
 		{

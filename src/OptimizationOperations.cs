@@ -18,7 +18,7 @@ public class OptimizationOperations : MonoBehaviour
 	{
 	 	GameObject[] allObjects;
    		// Finds only active objects, so inactive ones are never moved.
-   		allObjects = (GameObject[]) Object.FindObjectsOfType(typeof(GameObject));
+   		allObjects = FindObjectsOfType<GameObject>();
     		foreach (GameObject go in allObjects) 
 		{
     				if(go.transform.parent == null && go.transform.childCount == 0 && go.tag == "Untagged")

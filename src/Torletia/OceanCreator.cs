@@ -24,13 +24,13 @@ namespace Torletia {
 
 			int[] triangles = new int[k];
 			int index = 0;
-			float uStep = 1f / ((float) widthSegments);
-			float vStep = 1f / ((float) lengthSegments);
-			float segmentWidth = width / ((float) widthSegments);
-			float segmentLength = length / ((float) lengthSegments);
+			float uStep = 1f / widthSegments;
+			float vStep = 1f / lengthSegments;
+			float segmentWidth = width / widthSegments;
+			float segmentLength = length / lengthSegments;
 
-			for(float t = 0f; t < ((float) j); t++) {
-				for(float v = 0f; v < ((float) i); v++) {
+			for(float t = 0f; t < j; t++) {
+				for(float v = 0f; v < i; v++) {
 					// The grid is centred on the origin, spanning -width/2 to +width/2.
 					float x = (v * segmentWidth) - (width / 2f);
 					float z = (t * segmentLength) - (length / 2f);
@@ -83,19 +83,18 @@ namespace Torletia {
 			for(int i = 0; i < mesh.triangles.Length; i++) {
 				// After the split, vertex i is simply index i. The 30×30 ocean ends up with 5400
 				// vertices.
-				int index = i;
 
 				// Set the vertex position
-				vertices[index] = mesh.vertices[mesh.triangles[index]];
+				vertices[i] = mesh.vertices[mesh.triangles[i]];
 				// Set the texture coordinate
-				uvs[index] = mesh.uv[mesh.triangles[index]];
+				uvs[i] = mesh.uv[mesh.triangles[i]];
 				// Set the color
-				colors[index] = mesh.colors[mesh.triangles[index]];
+				colors[i] = mesh.colors[mesh.triangles[i]];
 				// Set the normals
-				normals[index] = mesh.normals[mesh.triangles[index]];
+				normals[i] = mesh.normals[mesh.triangles[i]];
 
 				// Set the index
-				triangles[index] = index;
+				triangles[i] = i;
 			}
 
 			// Vertices must be assigned before triangles, because indices up to 5399 are checked
