@@ -132,12 +132,14 @@ public class BackgroundTimerManager : MonoBehaviour
         }
         // NIST access fail so fallback on time from device.
         // User can cheat this part by changing Device Date Time
-        TempCurrentTime[0] = System.DateTime.UtcNow.Year;
-        TempCurrentTime[1] = System.DateTime.UtcNow.Month;
-        TempCurrentTime[2] = System.DateTime.UtcNow.Day;
-        TempCurrentTime[3] = System.DateTime.UtcNow.Hour;
-        TempCurrentTime[4] = System.DateTime.UtcNow.Minute;
-        TempCurrentTime[5] = System.DateTime.UtcNow.Second;
+        // One reading of the clock, so the six fields come from the same instant.
+        DateTime UtcNow = DateTime.UtcNow;
+        TempCurrentTime[0] = UtcNow.Year;
+        TempCurrentTime[1] = UtcNow.Month;
+        TempCurrentTime[2] = UtcNow.Day;
+        TempCurrentTime[3] = UtcNow.Hour;
+        TempCurrentTime[4] = UtcNow.Minute;
+        TempCurrentTime[5] = UtcNow.Second;
         Debug.Log("System UTC min : " + System.DateTime.UtcNow.Minute);
         Debug.Log("System UTC Second : "+ System.DateTime.UtcNow.Second);
         return TempCurrentTime;
